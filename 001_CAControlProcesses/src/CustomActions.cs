@@ -1,0 +1,380 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Diagnostics;
+using System.IO;
+
+using Microsoft.Deployment.WindowsInstaller;
+
+namespace CAControlProcesses
+{
+    /// <summary>
+    /// Installer custom actions. Each action reads its input from CustomActionData when deferred,
+    /// or from the CA_IMMEDIATEDATA property when immediate, collects log text in a buffer and
+    /// writes it to the setup log once in the finally block, so the log is written on success and
+    /// on failure.
+    /// </summary>
+    public class CustomActions
+    {
+        [CustomAction]
+        static public ActionResult StartExeIfNotRunnig(Session session)
+        {
+            StringBuilder sb = new StringBuilder();
+            string fileName = "?";
+            string tempS = "?";
+
+            try
+            {
+                sb.AppendLine("Begin StartExeIfNotRunnig");
+
+                if (session.GetMode(InstallRunMode.Scheduled))
+                {
+                    sb.AppendLine("DEFERRED Passed Data: " + session.CustomActionData.ToString());
+                    fileName = session.CustomActionData["FILENAME"]; 
+                }
+                else
+                {
+                    tempS = session["CA_IMMEDIATEDATA"];
+                    sb.AppendLine("IMMEDIATE Passed Data: " + tempS);
+
+                    if (tempS.Contains("FILENAME="))
+                    {
+                        // Everything after the first '=' is taken, so "FILENAME=C:\a=b.exe" yields
+                        // "C:\a=b.exe". If the key is absent, fileName stays "?" and no process
+                        // will match it.
+                        fileName = tempS.Substring(tempS.IndexOf("=") + 1);
+                    }
+                }
+
+                // Quotes are stripped one at a time, so a value quoted only on one side is still
+                // accepted: "\"C:\\x.exe" becomes "C:\\x.exe".
+                if (fileName.StartsWith("\""))
+                {
+                    fileName = fileName.Substring(1);
+                }
+                if (fileName.EndsWith("\""))
+                {
+                    fileName = fileName.Remove(fileName.Length - 1);
+                }
+                
+                string exeName = Path.GetFileNameWithoutExtension(fileName);
+                // Processes are matched by name only, without the path or extension, so a copy
+                // started from any folder counts as running.
+                Process[] processes = Process.GetProcessesByName(exeName);
+                int counter = 0;
+
+                foreach (Process process in processes)
+                {
+                    sb.AppendLine(exeName + " Process found!");
+                    counter++;
+                }
+
+                // The program is started only when no copy is running and the file exists. When
+                // neither branch below applies, the action still returns Success and logs no
+                // outcome line.
+                if (counter == 0 && File.Exists(fileName))
+                {
+                    Process.Start(fileName);
+                    sb.AppendLine("Success" + exeName);
+                }
+                else if (counter != 0)
+                {
+                    sb.AppendLine(exeName + " already started");
+                }
+                else if (!File.Exists(exeName))
+                {
+                    sb.AppendLine(exeName + " not installed/deselected by user!");
+                }
+                
+                // Success is returned even when nothing was started, so setup never fails on this
+                // action.
+                return ActionResult.Success;
+            }
+            catch (Exception ex)
+            {
+                sb.AppendLine("###### Exception StartExeIfNotRunnig: " + ex.Message);
+
+                // NotExecuted is returned instead of Failure, so an exception is logged but setup
+                // does not roll back.
+                return ActionResult.NotExecuted;
+            }
+            finally
+            {
+                session.Log(sb.ToString());
+            } 
+
+        }
+
+        [CustomAction]
+        static public ActionResult KillExe(Session session)
+        {
+            StringBuilder sb = new StringBuilder();
+            string fileName = "?";
+            string tempS = "?";
+
+            try
+            {
+                sb.AppendLine("Begin KillExe");
+
+                if (session.GetMode(InstallRunMode.Scheduled))
+                {
+                    // Append is used here, not AppendLine, so these two entries share one log line
+                    // with the next entry.
+                    sb.Append("DEFERRED Passed Data: " + session.CustomActionData.ToString());
+                    sb.Append("Filename: " + session.CustomActionData["FILENAME"]);
+                    fileName = session.CustomActionData["FILENAME"];
+                }
+                else
+                {
+                    tempS = session["CA_IMMEDIATEDATA"];
+                    sb.AppendLine("IMMEDIATE Passed Data: " + tempS);
+
+                    if (tempS.Contains("FILENAME="))
+                    {
+                        fileName = tempS.Substring(tempS.IndexOf("=") + 1);
+                    }
+                }
+
+                if (fileName.StartsWith("\""))
+                {
+                    fileName = fileName.Substring(1);
+                }
+                if (fileName.EndsWith("\""))
+                {
+                    fileName = fileName.Remove(fileName.Length - 1);
+                }
+
+                string exeName = Path.GetFileNameWithoutExtension(fileName);
+
+                sb.AppendLine("List of all Processes:");
+
+                // Every running process is listed in the log before any is killed, as a diagnostic
+                // snapshot.
+                Process[] processes = Process.GetProcesses();
+                foreach (Process process in processes)
+                {
+                    // StartInfo.FileName is only filled for processes started through this Process
+                    // object, so for the other entries it is normally empty.
+                    sb.AppendLine(" - " + process.ProcessName + " [" + process.StartInfo.FileName + "]");
+                }
+
+                processes = Process.GetProcessesByName(exeName);
+                int counter = 0;
+
+                // Each process is killed without waiting for it to exit. An exception from any
+                // Kill stops the loop, and the processes after it stay alive.
+                foreach (Process process in processes)
+                {
+                    process.Kill();
+                    sb.AppendLine("Success Kill " + process.StartInfo.FileName);
+                    counter++;
+                }
+
+                // The count covers only the kills that succeeded before the loop ended.
+                sb.AppendLine("Success KillExe - " + counter + " processes killed");
+
+                return ActionResult.Success;
+            }
+            catch (Exception ex)
+            {
+                sb.AppendLine("###### Exception KillExe: " + ex.Message);
+
+                return ActionResult.NotExecuted;
+            }
+            finally
+            {
+                session.Log(sb.ToString());
+            } 
+        }
+
+        [CustomAction]
+        static public ActionResult StartHiddenSc(Session session)
+        {
+            StringBuilder sb = new StringBuilder();
+            string cmdParams = "?";
+            string tempS = "?";
+
+            try
+            {
+                sb.AppendLine("Begin StartHiddenSc");
+
+                if (session.GetMode(InstallRunMode.Scheduled))
+                {
+                    sb.AppendLine("DEFERRED Passed Data: " + session.CustomActionData.ToString());
+                    cmdParams = session.CustomActionData["COMMAND"];
+                }
+                else
+                {
+                    tempS = session["CA_IMMEDIATEDATA"];
+                    sb.AppendLine("IMMEDIATE Passed Data: " + tempS);
+
+                    if (tempS.Contains("COMMAND="))
+                    {
+                        // For commands, the text after the first '=' is passed on unchanged,
+                        // including any later '=' characters: "COMMAND=config x start= auto" gives
+                        // "config x start= auto".
+                        cmdParams = tempS.Substring(tempS.IndexOf("=") + 1);
+                    }
+                }
+
+                // When COMMAND is absent in immediate mode, cmdParams is still "?", which is not
+                // empty, so the command runs with "?" as its argument. An empty value makes the
+                // action skip the command.
+                if (cmdParams.Length > 0)
+                {
+                    Process scProcess = new Process();
+                    ProcessStartInfo scInfo = new ProcessStartInfo();
+                    scInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                    scInfo.FileName = "sc.exe";
+                    scInfo.Arguments = cmdParams;
+                    scProcess.StartInfo = scInfo;
+                    sb.Append("Executing Command.... ");
+                    // Start does not wait for the command, so "Done" means it was launched, not
+                    // that it finished. The exit code is never checked.
+                    scProcess.Start();
+                    sb.Append("Done");
+                }
+                else
+                {
+                    sb.AppendLine("No proper command provided!");
+                }
+
+                return ActionResult.Success;
+            }
+            catch (Exception ex)
+            {
+                sb.AppendLine("###### Exception StartHiddenSc: " + ex.Message);
+
+                return ActionResult.NotExecuted;
+            }
+            finally
+            {
+                session.Log(sb.ToString());
+            } 
+
+        }
+
+        [CustomAction]
+        static public ActionResult StartHiddenCmd(Session session)
+        {
+            StringBuilder sb = new StringBuilder();
+            string cmdParams = "?";
+            string tempS = "?";
+
+            try
+            {
+                // Append leaves no line break, so the next log entry continues on the same line.
+                sb.Append("Begin StartHiddenCmd");
+
+                if (session.GetMode(InstallRunMode.Scheduled))
+                {
+                    sb.AppendLine("DEFERRED Passed Data: " + session.CustomActionData.ToString());
+                    cmdParams = session.CustomActionData["COMMAND"];
+                }
+                else
+                {
+                    tempS = session["CA_IMMEDIATEDATA"];
+                    sb.AppendLine("IMMEDIATE Passed Data: " + tempS);
+
+                    if (tempS.Contains("COMMAND="))
+                    {
+                        cmdParams = tempS.Substring(tempS.IndexOf("=") + 1);
+                    }
+                }
+
+                if (cmdParams.Length > 0)
+                {
+                    Process scProcess = new Process();
+
+                    ProcessStartInfo scInfo = new ProcessStartInfo();
+                    scInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                    scInfo.FileName = "cmd.exe";
+                    // "/C" makes cmd.exe close when the command ends, so the hidden window does
+                    // not stay behind.
+                    scInfo.Arguments = "/C " + cmdParams;
+                    scProcess.StartInfo = scInfo;
+                    sb.Append("Executing Command....");
+                    scProcess.Start();
+                    sb.Append("Done");
+                }
+                else
+                {
+                    sb.AppendLine("No proper command provided!");
+                }
+
+                return ActionResult.Success;
+            }
+            catch (Exception ex)
+            {
+                sb.AppendLine("###### Exception StartHiddenCmd: " + ex.Message);
+
+                return ActionResult.NotExecuted;
+            }
+            finally
+            {
+                session.Log(sb.ToString());
+            } 
+        }
+
+        [CustomAction]
+        static public ActionResult StartDebugCmd(Session session)
+        {
+            StringBuilder sb = new StringBuilder();
+            string cmdParams = "?";
+            string tempS = "?";
+
+            try
+            {
+                sb.Append("Begin StartDebugCmd");
+
+                if (session.GetMode(InstallRunMode.Scheduled))
+                {
+                    sb.AppendLine("DEFERRED Passed Data: " + session.CustomActionData.ToString());
+                    cmdParams = session.CustomActionData["COMMAND"];
+                }
+                else
+                {
+                    tempS = session["CA_IMMEDIATEDATA"];
+                    sb.AppendLine("IMMEDIATE Passed Data: " + tempS);
+
+                    if (tempS.Contains("COMMAND="))
+                    {
+                        cmdParams = tempS.Substring(tempS.IndexOf("=") + 1);
+                    }
+                }
+
+                if (cmdParams.Length > 0)
+                {
+                    Process scProcess = new Process();
+
+                    ProcessStartInfo scInfo = new ProcessStartInfo();
+                    // No window style is set, so the console is visible. With "/K" it stays open
+                    // after the command so its output can be inspected.
+                    scInfo.FileName = "cmd.exe";
+                    scInfo.Arguments = "/K " + cmdParams;
+                    scProcess.StartInfo = scInfo;
+                    sb.Append("Executing Command.... ");
+                    scProcess.Start();
+                    sb.Append("Done");
+                }
+                else
+                {
+                    sb.AppendLine("No proper command provided!");
+                }
+
+                return ActionResult.Success;
+            }
+            catch (Exception ex)
+            {
+                sb.AppendLine("###### Exception StartDebugCmd: " + ex.Message);
+
+                return ActionResult.NotExecuted;
+            }
+            finally
+            {
+                session.Log(sb.ToString());
+            } 
+        }
+    }
+}
