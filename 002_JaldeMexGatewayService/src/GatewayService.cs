@@ -7,7 +7,6 @@ using System.IO;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using System.Timers;
-using JaldeMex.GatewayService.Configuration;
 using JaldeMex.GatewayService.ServiceControl;
 using JaldeMex.GatewayServiceModel;
 
@@ -24,6 +23,8 @@ namespace JaldeMex.GatewayService
 		private static ObservableCollection<IGatewayServiceCallback> callbacks;
 		private System.Timers.Timer timer;
 		private static object sync = new object();
+
+		private static ServiceSettings ServiceSettings { get { return Configuration.ServiceSettings; } }
 
 		#region Service Monitoring
 
