@@ -68,6 +68,7 @@ namespace GatewaySuite.Tests
 
         public void Dispose()
         {
+            JaldeMex.GatewayService.ServiceControl.ServiceMonitorManaged.UninstallService(ServiceName);
             Registry.LocalMachine.DeleteSubKeyTree(RegistryKey, false);
         }
     }
