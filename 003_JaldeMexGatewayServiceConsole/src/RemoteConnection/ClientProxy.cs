@@ -36,21 +36,6 @@ namespace JaldeMex.GatewayServiceConsole.RemoteConnection
     };
 
     /// <summary>
-    /// Enumeration to send the type of requests
-    /// </summary>
-    internal enum GW_MSG_ID
-    {
-        /// <summary>
-        /// Values are implicit (0 to 4); inserting or reordering entries changes the ids sent.
-        /// </summary>
-        ID_ISOPEN,
-        ID_OPEN,
-        ID_CLOSE,
-        ID_FORCE_CLOSE,
-        ID_INFO
-    };
-
-    /// <summary>
     /// Structure to receive informations on a Open BOOT/TCP session
     /// </summary>
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]      // 1 mini assigement
@@ -103,31 +88,6 @@ namespace JaldeMex.GatewayServiceConsole.RemoteConnection
         public Byte in_IP4;
         public UInt16 in_Port;
         public UInt32 in_Timeout;
-    };
-
-    /// <summary>
-    /// Unified structure to send requests
-    /// MUST identical to the GW_MSG_PARAM structure defined in GatewayClient.h
-    /// MUST Be Unicode compliant
-    /// </summary>
-    [StructLayout(LayoutKind.Explicit, CharSet = CharSet.Ansi)]
-   internal struct GW_MSG_PARAM
-    {
-        /// <summary>
-        /// All members start at offset 0, so this is a union sized by its largest member
-        /// (GW_MSG_INFO, 18 bytes). Writing one member overwrites the others; read only the member
-        /// that matches the message id.
-        /// </summary>
-        [FieldOffset(0)]
-        public GW_MSG_ISOPEN isOpen;
-        [FieldOffset(0)]
-        public GW_MSG_OPEN open;
-        [FieldOffset(0)]
-        public GW_MSG_CLOSE close;
-        [FieldOffset(0)]
-        public GW_MSG_FORCE_CLOSE forceClose;
-        [FieldOffset(0)]
-        public GW_MSG_INFO info;
     };
 
     /// <summary>

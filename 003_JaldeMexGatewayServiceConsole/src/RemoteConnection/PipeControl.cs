@@ -177,8 +177,8 @@ namespace JaldeMex.GatewayServiceConsole.RemoteConnection
         public void Open(string strHostAndPort, uint nTimeout)
         {
             GW_MSG gwMsg = new GW_MSG(GW_MSG_ID.ID_OPEN);               
-            // Host and port fill the isOpen view. OPEN's timeout occupies offset 0 of the same
-            // union, so assigning it afterwards overwrites the four IP bytes.
+            // Host and port fill the isOpen view, whose address and port share OPEN's offsets; the
+            // timeout follows them.
             if (GetHostAndPort(strHostAndPort, out gwMsg.param.isOpen.in_IP1, out gwMsg.param.isOpen.in_IP2, out gwMsg.param.isOpen.in_IP3, out gwMsg.param.isOpen.in_IP4, out gwMsg.param.isOpen.in_Port))
             {
                 gwMsg.param.open.in_Timeout = nTimeout;

@@ -33,9 +33,18 @@ namespace JaldeMex.GatewayServiceConsole.RemoteConnection
         public byte out_Index;
     };
 
+    /// <summary>
+    /// Address and port at the offsets of ISOPEN's, then the timeout, as the gateway's OPEN
+    /// request lays them out.
+    /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct OPEN
     {
+        public byte in_IP1;
+        public byte in_IP2;
+        public byte in_IP3;
+        public byte in_IP4;
+        public ushort in_Port;
         public uint in_Timeout;
     };
 
