@@ -136,10 +136,11 @@ namespace System.ServiceProcess
             {
                 throw new InvalidOperationException("An instance of the service is already running.");
             }
-            var process = Process.Start(new ProcessStartInfo(program)
+            string fullPath = Path.GetFullPath(program);
+            var process = Process.Start(new ProcessStartInfo(fullPath)
             {
                 UseShellExecute = false,
-                WorkingDirectory = Path.GetDirectoryName(Path.GetFullPath(program))
+                WorkingDirectory = Path.GetDirectoryName(fullPath)
             });
             File.WriteAllText(ServiceStore.PidFile(name), process.Id.ToString());
         }
