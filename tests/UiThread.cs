@@ -5,44 +5,50 @@ using System.Windows.Forms;
 
 namespace GatewaySuite.Tests
 {
-    /// <summary>A window on a UI thread of its own with a message loop, as Application.Run gives the programs.</summary>
+    /// <summary>
+    /// A window shown on the tests' one UI thread with a message loop, as Application.Run gives the
+    /// programs. Mono's WinForms posts every synchronization context to its first UI thread, so all
+    /// windows share one.
+    /// </summary>
     public sealed class UiThread<TForm> : IDisposable where TForm : Form
     {
-        private readonly Thread thread;
+        private static Control marshal;
 
-        public UiThread(Func<TForm> create, Action<TForm> beforeRun = null)
+        public UiThread(Func<TForm> create, Action<TForm> beforeShow = null)
         {
-            var ready = new ManualResetEvent(false);
-            Exception error = null;
-            thread = new Thread(() =>
+            lock (typeof(Control))
             {
-                try
+                if (marshal == null)
                 {
-                    Form = create();
-                    if (beforeRun != null) beforeRun(Form);
-                    Form.HandleCreated += (s, e) => ready.Set();
-                    Form.Load += (s, e) => ready.Set();
-                    Application.Run(Form);
+                    var ready = new ManualResetEvent(false);
+                    var thread = new Thread(() =>
+                    {
+                        marshal = new Control();
+                        marshal.CreateControl();
+                        ready.Set();
+                        Application.Run(new ApplicationContext());
+                    });
+                    thread.SetApartmentState(ApartmentState.STA);
+                    thread.IsBackground = true;
+                    thread.Start();
+                    ready.WaitOne();
                 }
-                catch (Exception ex)
-                {
-                    error = ex;
-                    ready.Set();
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
-            ready.WaitOne(60000);
-            if (error != null) throw error;
-            Invoke(() => 0);
+            }
+
+            Form = (TForm)marshal.Invoke((Func<TForm>)(() =>
+            {
+                TForm form = create();
+                if (beforeShow != null) beforeShow(form);
+                form.Show();
+                return form;
+            }));
         }
 
         public TForm Form { get; private set; }
 
         public T Invoke<T>(Func<T> func)
         {
-            return (T)Form.Invoke(func);
+            return (T)marshal.Invoke(func);
         }
 
         public T Field<T>(string name)
@@ -58,13 +64,7 @@ namespace GatewaySuite.Tests
 
         public void Dispose()
         {
-            try
-            {
-                Form.Invoke((Action)(() => Form.Dispose()));
-            }
-            catch (Exception)
-            {
-            }
+            Invoke(() => { Form.Dispose(); return 0; });
         }
     }
 }

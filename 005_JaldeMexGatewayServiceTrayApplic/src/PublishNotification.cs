@@ -5,8 +5,6 @@ using JaldeMex.GatewayService;
 
 namespace JaldeMex.GatewayServiceTrayApplication
 {
-    // Delegate for CurrentGateway
-    public delegate void CurrentGatewayEventHandler(object sender, CurrentGatewayChangedEventArgs e);
     /// <summary>
     /// Carries one gateway, which may be null when the local service has gone offline.
     /// </summary>
@@ -26,8 +24,6 @@ namespace JaldeMex.GatewayServiceTrayApplication
         }
     }
     
-    // Delegate for RecheckSettings
-    public delegate void RecheckSettingsEventHandler(object sender, RecheckSettingsChangedEventArgs e);
     /// <summary>
     /// The values are passed through as the service sent them; the interval is not validated.
     /// </summary>
@@ -55,8 +51,6 @@ namespace JaldeMex.GatewayServiceTrayApplication
         }
     }
 
-    // Delegate for GatewaySourceCollection
-    public delegate void GatewaySourceCollectionEventHandler(object sender, GatewaySourceCollectionChangedEventArgs e);
     public class GatewaySourceCollectionChangedEventArgs : EventArgs
     {
         private ObservableCollection<GatewaySource> installedGatewayCollection;
