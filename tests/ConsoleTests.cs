@@ -82,7 +82,11 @@ namespace GatewaySuite.Tests
         public void GatewayCollectionAndRecheckCallbacks_EnableSwitchAndSetTheInterval()
         {
             callback.CurrentGateway(Gateway("Running"));
-            callback.GatewaySourceCollection(new ObservableCollection<GatewaySource>(GatewayCollection.Gateways.Take(2)));
+            callback.GatewaySourceCollection(new ObservableCollection<GatewaySource>
+            {
+                new FileSystem { Name = "Gateway A", Path = fixture.GatewayPath("GatewayA"), Installed = true },
+                new FileSystem { Name = "Gateway C", Path = fixture.GatewayPath("GatewayC"), Installed = true }
+            });
             callback.RecheckSettings(false, 12);
 
             Assert.True(ui.WaitFor(() => ui.Field<NumericUpDown>("numericUpDownRecheck").Value == 12));

@@ -188,6 +188,8 @@ namespace JaldeMex.GatewayServiceTrayApplication.GUI
         {
             if (disposing && (this.components != null))
             {
+                // Disposed by itself as well: Mono's NotifyIcon does not join the container.
+                this.notifyIcon.Dispose();
                 this.components.Dispose();
             }
 
