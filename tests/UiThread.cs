@@ -10,21 +10,26 @@ namespace GatewaySuite.Tests
     /// programs. Mono's WinForms posts every synchronization context to its first UI thread, so all
     /// windows share one.
     /// </summary>
+    /// <summary>The one UI thread's control, which every window is created and read through.</summary>
+    internal static class UiThread
+    {
+        public static Control Marshal;
+    }
+
     public sealed class UiThread<TForm> : IDisposable where TForm : Form
     {
-        private static Control marshal;
 
         public UiThread(Func<TForm> create, Action<TForm> beforeShow = null)
         {
             lock (typeof(Control))
             {
-                if (marshal == null)
+                if (UiThread.Marshal == null)
                 {
                     var ready = new ManualResetEvent(false);
                     var thread = new Thread(() =>
                     {
-                        marshal = new Control();
-                        marshal.CreateControl();
+                        UiThread.Marshal = new Control();
+                        UiThread.Marshal.CreateControl();
                         ready.Set();
                         Application.Run(new ApplicationContext());
                     });
@@ -35,7 +40,7 @@ namespace GatewaySuite.Tests
                 }
             }
 
-            Form = (TForm)marshal.Invoke((Func<TForm>)(() =>
+            Form = (TForm)UiThread.Marshal.Invoke((Func<TForm>)(() =>
             {
                 TForm form = create();
                 if (beforeShow != null) beforeShow(form);
@@ -48,7 +53,7 @@ namespace GatewaySuite.Tests
 
         public T Invoke<T>(Func<T> func)
         {
-            return (T)marshal.Invoke(func);
+            return (T)UiThread.Marshal.Invoke(func);
         }
 
         public T Field<T>(string name)
