@@ -38,17 +38,19 @@ namespace System.ServiceProcess
 
     internal static class ServiceStore
     {
-        public static string Folder
+        /// <summary>The state folder: GATEWAY_SCM_DIR, else gateway-scm in the temp folder.</summary>
+        public static string Root
         {
             get
             {
-                string folder = Environment.GetEnvironmentVariable("GATEWAY_SCM_DIR");
-                if (string.IsNullOrEmpty(folder))
-                {
-                    folder = Path.Combine(Path.GetTempPath(), "gateway-scm");
-                }
-                return Directory.CreateDirectory(Path.Combine(folder, "services")).FullName;
+                string root = Environment.GetEnvironmentVariable("GATEWAY_SCM_DIR");
+                return string.IsNullOrEmpty(root) ? Path.Combine(Path.GetTempPath(), "gateway-scm") : root;
             }
+        }
+
+        public static string Folder
+        {
+            get { return Directory.CreateDirectory(Path.Combine(Root, "services")).FullName; }
         }
 
         public static string ServiceFile(string name)
@@ -321,7 +323,7 @@ namespace System.Management
             {
                 throw new ManagementException("Invalid query " + query);
             }
-            string devices = Path.Combine(Path.GetDirectoryName(System.ServiceProcess.ServiceStore.Folder), "devices.txt");
+            string devices = Path.Combine(System.ServiceProcess.ServiceStore.Root, "devices.txt");
             var names = File.Exists(devices) ? File.ReadAllLines(devices).Where(l => l.Length > 0) : Enumerable.Empty<string>();
             return new ManagementObjectCollection(names.Select(name =>
                 new ManagementObject(new Dictionary<string, object> { { "Name", name } })));

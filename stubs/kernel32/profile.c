@@ -18,6 +18,12 @@ static char *trim(char *s)
     return s;
 }
 
+static int blank(const char *line)
+{
+    while (isspace((unsigned char)*line)) line++;
+    return *line == '\0';
+}
+
 static int load(const char *file, ini_t *ini)
 {
     FILE *f = fopen(file, "rb");
@@ -152,7 +158,7 @@ int GetPrivateProfileSectionA(const char *section, char *buffer, int size, const
     start = find_section(&ini, section, &end);
     lines = malloc(sizeof(char *) * (ini.count + 1));
     for (i = start; start >= 0 && i < end; i++)
-        if (*trim(strcpy(alloca(strlen(ini.lines[i]) + 1), ini.lines[i]))) lines[count++] = ini.lines[i];
+        if (!blank(ini.lines[i])) lines[count++] = ini.lines[i];
     result = copy_list(lines, count, buffer, size);
     free(lines);
     release(&ini);
@@ -183,7 +189,7 @@ long WritePrivateProfileString(const char *section, const char *key, const char 
         fprintf(f, "[%s]%s%s%s", section, ini.eol, line, ini.eol);
     } else {
         int last = end;
-        while (line && at < 0 && last > start && *trim(strcpy(copy, ini.lines[last - 1])) == '\0') last--;
+        while (line && at < 0 && last > start && blank(ini.lines[last - 1])) last--;
         for (i = 0; i < ini.count; i++) {
             if (i >= remove_from && i < remove_to) continue;
             if (i == at) { if (line) fprintf(f, "%s%s", line, ini.eol); continue; }

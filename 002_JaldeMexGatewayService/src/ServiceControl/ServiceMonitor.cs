@@ -17,41 +17,19 @@ namespace JaldeMex.GatewayService.ServiceControl
 
         public static ServiceControllerStatus QueryServiceStatus(string serviceName)
         {
-            ServiceController sc = new ServiceController(serviceName);
-            try
-            {
-                return sc.Status;
-            }
-            finally
-            {
-                sc.Close();
-            }
+            ServiceControllerStatus status = ServiceControllerStatus.Stopped;
+            WithController(serviceName, sc => status = sc.Status);
+            return status;
         }
 
         public static void StartService(string serviceName)
         {
-            ServiceController sc = new ServiceController(serviceName);
-            try
-            {
-                sc.Start();
-            }
-            finally
-            {
-                sc.Close();
-            }
+            WithController(serviceName, sc => sc.Start());
         }
 
         public static void StopService(string serviceName)
         {
-            ServiceController sc = new ServiceController(serviceName);
-            try
-            {
-                sc.Stop();
-            }
-            finally
-            {
-                sc.Close();
-            }
+            WithController(serviceName, sc => sc.Stop());
         }
 
         /// <summary>
@@ -59,8 +37,7 @@ namespace JaldeMex.GatewayService.ServiceControl
         /// </summary>
         public static void RestartService(string serviceName)
         {
-            ServiceController sc = new ServiceController(serviceName);
-            try
+            WithController(serviceName, sc =>
             {
                 if (sc.Status != ServiceControllerStatus.Stopped)
                 {
@@ -68,6 +45,18 @@ namespace JaldeMex.GatewayService.ServiceControl
                 }
                 sc.WaitForStatus(ServiceControllerStatus.Stopped);
                 sc.Start();
+            });
+        }
+
+        /// <summary>
+        /// Runs the action on a controller for the service and closes the controller afterwards.
+        /// </summary>
+        private static void WithController(string serviceName, System.Action<ServiceController> action)
+        {
+            ServiceController sc = new ServiceController(serviceName);
+            try
+            {
+                action(sc);
             }
             finally
             {

@@ -1,5 +1,4 @@
 using System;
-using System.Net;
 using System.Windows.Forms;
 
 namespace JaldeMex.GatewayServiceConsole.RemoteConnection

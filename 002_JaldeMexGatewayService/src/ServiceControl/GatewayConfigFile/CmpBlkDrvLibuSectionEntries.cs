@@ -1,27 +1,14 @@
-using System;
-using System.Collections.Generic;
-
 namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
 {
     /// <summary>
-    /// This class represents the section entries of the "CmpBlkDrvLibu" section of the Gateway.ini file:
-    /// each line an index.key=value entry, sub-sections marked by ";#" lines.
+    /// This class represents the section entries of the "CmpBlkDrvLibu" section of older Gateway.ini
+    /// files, laid out as the "CmpBlkDrvBulkUsb" section.
     /// </summary>
-    public class CmpBlkDrvLibuSectionEntries : SectionEntriesBase
+    public class CmpBlkDrvLibuSectionEntries : CmpBlkDrvBulkUsbSectionEntries
     {
         public CmpBlkDrvLibuSectionEntries(string content)
+            : base(content)
         {
-            if (content == null)
-            {
-                throw new ArgumentNullException("content", "'content' cannot be null.");
-            }
-
-            SectionEntries = new List<IEntry>();
-
-            foreach (string line in content.Split('\n'))
-            {
-                SectionEntries.Add(new EntryBase(line.Replace("\r", ""), 2, 1, 0));
-            }
         }
     }
 }
