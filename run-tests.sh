@@ -8,7 +8,7 @@ export PATH="$PWD/stubs/wintools:$PATH"
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 set +e
 unshare -n sh -c 'ip link set lo up; ip link set lo multicast on; ip route add 224.0.0.0/4 dev lo;
-  exec xvfb-run -a -s "-screen 0 1280x1024x24" mono "$0" tests/bin/Debug/GatewaySuite.Tests.dll -noshadow -parallel none' "$runner" > /tmp/gateway-tests.log 2>&1
+  exec xvfb-run -a -s "-screen 0 1280x1024x24" mono "$0" tests/bin/Debug/GatewaySuite.Tests.exe -noshadow -parallel none' "$runner" > /tmp/gateway-tests.log 2>&1
 status=$?
 cat /tmp/gateway-tests.log
 summary=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" /tmp/gateway-tests.log | tail -1)

@@ -94,6 +94,32 @@ namespace GatewaySuite.Tests
             Assert.True(ui.WaitFor(() => ui.Field<Button>("buttonSwitchGateway").Enabled));
         }
 
+        /// <summary>
+        /// Started as "GatewaySuite.Tests.exe uninstall": the console as Program starts it, with the
+        /// service's first callbacks posted while it is constructed, before Application.Run.
+        /// </summary>
+        [STAThread]
+        public static void Main()
+        {
+            Program.GatewayManagementConsole = new GatewayManagementConsole();
+            string gateway = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GatewayStandIn.exe");
+            new Callback().CurrentGateway(new CurrentGateway { Name = "Gateway A", Path = gateway, Status = "Running", Suggested = true });
+            new Callback().GatewaySourceCollection(new ObservableCollection<GatewaySource> { new FileSystem { Name = "Gateway B", Path = gateway, Installed = true } });
+            Application.Run(Program.GatewayManagementConsole);
+        }
+
+        [Fact]
+        public void UninstallMode_SwitchesAndExitsOnCallbacksPostedBeforeLoad()
+        {
+            var start = new System.Diagnostics.ProcessStartInfo("mono", "\"" + typeof(ConsoleTests).Assembly.Location + "\" uninstall") { UseShellExecute = false };
+            using (var console = System.Diagnostics.Process.Start(start))
+            {
+                bool exited = console.WaitForExit(60000);
+                if (!exited) console.Kill();
+                Assert.True(exited);
+            }
+        }
+
         [Fact]
         public void ConfigurationOfVersion1_FillsTheConfigurationTab_OtherVersionsDisableIt()
         {
@@ -132,15 +158,19 @@ namespace GatewaySuite.Tests
                 new FileSystem { Name = "Gateway B", Path = fixture.GatewayPath("GatewayB") }
             };
             var current = new CurrentGateway { Path = fixture.GatewayPath("GatewayB"), Status = "Stopped" };
-            using (var selection = new GatewaySelection(sources, current))
+            // Shown as the console shows it: Mono raises SelectionChanged with no row selected.
+            using (var dialog = new UiThread<GatewaySelection>(() => new GatewaySelection(sources, current)))
             {
-                var grid = (DataGridView)typeof(GatewaySelection).GetField("dataGridView", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(selection);
+                var grid = dialog.Field<DataGridView>("dataGridView");
 
                 Assert.Equal(3, grid.Rows.Count);
                 Assert.Equal("Gateway A (1.2.0.0)", grid.Rows[0].Cells[0].Value);
                 Assert.False(grid.Rows[1].Visible);
                 Assert.Equal("Gateway B (1.2.0.0) - " + Resource.Stopped, grid.Rows[2].Cells[0].Value);
                 Assert.True(grid.Rows[2].Cells[0].Style.Font.Bold);
+
+                // A click on a row selects it, as the console then reads.
+                Assert.Equal(2, dialog.Invoke(() => { grid.CurrentCell = grid.Rows[2].Cells[0]; return dialog.Form.SelectedGatewaySourceIndex; }));
             }
         }
 

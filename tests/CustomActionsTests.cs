@@ -52,6 +52,12 @@ namespace GatewaySuite.Tests
             string path = ProgramCopy(name);
             try
             {
+                // A missing program is reported, though a file of its bare name lies in the working directory.
+                File.WriteAllText(name, string.Empty);
+                var missing = Immediate("FILENAME=/nonexistent/" + name + ".exe");
+                Assert.Equal(ActionResult.Success, CustomActions.StartExeIfNotRunnig(missing));
+                Assert.Contains(name + " not installed/deselected by user!", missing.Messages.Single());
+
                 var first = Immediate("FILENAME=\"" + path + "\"");
                 Assert.Equal(ActionResult.Success, CustomActions.StartExeIfNotRunnig(first));
                 Assert.Contains("Success" + name, first.Messages.Single());
@@ -65,6 +71,7 @@ namespace GatewaySuite.Tests
             finally
             {
                 foreach (var p in Process.GetProcessesByName(name)) p.Kill();
+                File.Delete(name);
             }
         }
 

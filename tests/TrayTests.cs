@@ -70,6 +70,10 @@ namespace GatewaySuite.Tests
             var menu = ui.Field<ToolStripMenuItem>("menuSwitchGateway");
             Assert.True(ui.WaitFor(() => menu.DropDownItems.Count == 2));
             Assert.Equal("Gateway B", ui.Invoke(() => menu.DropDownItems.Cast<ToolStripMenuItem>().Single(i => i.Checked).Text));
+
+            // A switch sends no new list: the check mark follows the current gateway.
+            callback.CurrentGateway(new CurrentGateway { Name = "Gateway A", Path = "/A.EXE", Status = "Running" });
+            Assert.True(ui.WaitFor(() => menu.DropDownItems.Cast<ToolStripMenuItem>().Single(i => i.Checked).Text == "Gateway A"));
         }
 
         [Fact]

@@ -5,17 +5,40 @@ using System.Windows.Forms;
 
 namespace GatewaySuite.Tests
 {
+    /// <summary>The one UI thread's control, which every window is created and read through.</summary>
+    internal static class UiThread
+    {
+        public static Control Marshal;
+
+        /// <summary>
+        /// What a window's handler threw on the UI thread; Mono would show it in a dialog that
+        /// blocks the thread, so the next Invoke throws it instead.
+        /// </summary>
+        public static Exception Thrown;
+
+        /// <summary>Runs the method on the UI thread; a thread that a fault has blocked fails the test.</summary>
+        public static object Invoke(Delegate method)
+        {
+            IAsyncResult call = Marshal.BeginInvoke(method);
+            if (!call.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30)))
+            {
+                throw new TimeoutException("The UI thread did not answer within 30 s.");
+            }
+            object result = Marshal.EndInvoke(call);
+            Exception thrown = Interlocked.Exchange(ref Thrown, null);
+            if (thrown != null)
+            {
+                throw new TargetInvocationException(thrown);
+            }
+            return result;
+        }
+    }
+
     /// <summary>
     /// A window shown on the tests' one UI thread with a message loop, as Application.Run gives the
     /// programs. Mono's WinForms posts every synchronization context to its first UI thread, so all
     /// windows share one.
     /// </summary>
-    /// <summary>The one UI thread's control, which every window is created and read through.</summary>
-    internal static class UiThread
-    {
-        public static Control Marshal;
-    }
-
     public sealed class UiThread<TForm> : IDisposable where TForm : Form
     {
 
@@ -30,6 +53,7 @@ namespace GatewaySuite.Tests
                     {
                         UiThread.Marshal = new Control();
                         UiThread.Marshal.CreateControl();
+                        Application.ThreadException += (sender, e) => UiThread.Thrown = e.Exception;
                         ready.Set();
                         Application.Run(new ApplicationContext());
                     });
@@ -40,7 +64,7 @@ namespace GatewaySuite.Tests
                 }
             }
 
-            Form = (TForm)UiThread.Marshal.Invoke((Func<TForm>)(() =>
+            Form = (TForm)UiThread.Invoke((Func<TForm>)(() =>
             {
                 TForm form = create();
                 if (beforeShow != null) beforeShow(form);
@@ -53,7 +77,7 @@ namespace GatewaySuite.Tests
 
         public T Invoke<T>(Func<T> func)
         {
-            return (T)UiThread.Marshal.Invoke(func);
+            return (T)UiThread.Invoke(func);
         }
 
         public T Field<T>(string name)

@@ -70,9 +70,8 @@ namespace CAControlProcesses
                     counter++;
                 }
 
-                // The program is started only when no copy is running and the file exists. When
-                // neither branch below applies, the action still returns Success and logs no
-                // outcome line.
+                // The program is started only when no copy is running and the file exists;
+                // otherwise one of the two branches below logs why.
                 if (counter == 0 && File.Exists(fileName))
                 {
                     Process.Start(fileName);
@@ -82,7 +81,7 @@ namespace CAControlProcesses
                 {
                     sb.AppendLine(exeName + " already started");
                 }
-                else if (!File.Exists(exeName))
+                else if (!File.Exists(fileName))
                 {
                     sb.AppendLine(exeName + " not installed/deselected by user!");
                 }

@@ -125,8 +125,15 @@ namespace System.ServiceProcess
 
         public void WaitForStatus(ServiceControllerStatus desiredStatus)
         {
+            // A wait for Stopped also ends when the process that ran as it began has ended, though
+            // another has started since: a stop, reinstall and start can fall within one sample.
+            int pid = ServiceStore.RunningPid(name, Service[1]);
             while (Status != desiredStatus)
             {
+                if (desiredStatus == ServiceControllerStatus.Stopped && pid != 0 && ServiceStore.RunningPid(name, Service[1]) != pid)
+                {
+                    return;
+                }
                 Thread.Sleep(250);
             }
         }

@@ -534,12 +534,12 @@ namespace JaldeMex.GatewayServiceConsole.GUI
             {
                 if (string.Equals(arg, UNINSTALL, StringComparison.CurrentCultureIgnoreCase))
                 {
-                    // The hide is put off with BeginInvoke because the form is not yet shown
-                    // during Load. Calling Hide directly here would be undone when the form is
-                    // shown.
+                    // The flag is set at once, as callbacks posted before Load read it. The hide
+                    // is put off with BeginInvoke because the form is not yet shown during Load.
+                    // Calling Hide directly here would be undone when the form is shown.
+                    this.HideAtStartup = true;
                     this.BeginInvoke((MethodInvoker)delegate()
                     {
-                        this.HideAtStartup = true;
                         this.Hide();
                     });
                 }

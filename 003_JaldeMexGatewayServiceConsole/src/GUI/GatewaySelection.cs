@@ -79,8 +79,10 @@ namespace JaldeMex.GatewayServiceConsole.GUI
 
       private void dataGridView_SelectionChanged (object sender, EventArgs e)
       {
-         // MultiSelect is off, so the first selected row is the only one.
-         SelectedGatewaySourceIndex = dataGridView.SelectedRows [0].Index;
+         // MultiSelect is off, so the first selected row is the only one; Mono also raises the
+         // event with no row selected.
+         if (dataGridView.SelectedRows.Count > 0)
+            SelectedGatewaySourceIndex = dataGridView.SelectedRows [0].Index;
       }
 
       private void btnHelp_Click (object sender, EventArgs e)

@@ -56,17 +56,23 @@ namespace JaldeMex.GatewayServiceTrayApplication.GUI
         }
 
         /// <summary>
-        /// Hides the form as soon as Application.Run shows it: only the notify icon is shown.
+        /// Hides the form once Application.Run has shown it: only the notify icon is shown.
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
-            this.Visible = false;
+            // Put off with BeginInvoke: a hide during Load is undone when the form is shown.
+            this.BeginInvoke((MethodInvoker)this.Hide);
             base.OnLoad(e);
         }
 
         private static bool IsRunning(CurrentGateway gateway)
         {
             return gateway != null && gateway.Status == "Running";
+        }
+
+        private bool IsCurrent(string path)
+        {
+            return this.currentGateway != null && string.Compare(this.currentGateway.Path, path, true) == 0;
         }
 
         /// <summary>
@@ -86,6 +92,10 @@ namespace JaldeMex.GatewayServiceTrayApplication.GUI
             this.menuStartGateway.Enabled = gateway != null && !running;
             this.menuStopGateway.Enabled = running;
             this.menuRestartGateway.Enabled = running;
+            foreach (ToolStripMenuItem item in this.menuSwitchGateway.DropDownItems)
+            {
+                item.Checked = this.IsCurrent((string)item.Tag);
+            }
 
             if (wasRunning && !running)
             {
@@ -109,7 +119,8 @@ namespace JaldeMex.GatewayServiceTrayApplication.GUI
 
                 string path = gatewaySource.Path;
                 ToolStripMenuItem item = new ToolStripMenuItem(gatewaySource.Name, null, (sender, e) => ServiceDiscovery.SwitchGateway(path));
-                item.Checked = this.currentGateway != null && string.Compare(this.currentGateway.Path, path, true) == 0;
+                item.Tag = path;
+                item.Checked = this.IsCurrent(path);
                 this.menuSwitchGateway.DropDownItems.Add(item);
             }
 
