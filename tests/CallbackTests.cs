@@ -71,6 +71,9 @@ namespace GatewaySuite.Tests
                 PublishNotification.currentRecheckSettingsEventHandler -= onRecheck;
                 PublishNotification.currentGatewayCollectionEventHandler -= onCollection;
                 factory.Abort();
+                // Mono's NetTcp listener, aborted while open, can re-arm its accept on the stopped
+                // socket and throw on a pool thread; closed first, it stays closed.
+                foreach (var dispatcher in host.ChannelDispatchers) dispatcher.Listener.Close();
                 host.Abort();
             }
         }
