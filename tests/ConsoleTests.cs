@@ -99,7 +99,7 @@ namespace GatewaySuite.Tests
         /// service's first callbacks posted while it is constructed, before Application.Run.
         /// </summary>
         [STAThread]
-        public static void Main()
+        private static void Main()
         {
             Program.GatewayManagementConsole = new GatewayManagementConsole();
             string gateway = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GatewayStandIn.exe");
