@@ -40,6 +40,26 @@ namespace GatewaySuite.Tests
         }
 
         [Fact]
+        public void SaveAs_TakesAPlainFileNameAndKeepsTheOldFileWhenSerializingFails()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(fixture.Root, "saved")).FullName;
+            string before = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = folder;
+            try
+            {
+                GenericSerializer.SaveAs(new ServiceSettings { GatewayServiceName = "Saved" }, "saved.config");
+                Assert.Contains("<GatewayServiceName>Saved</GatewayServiceName>", File.ReadAllText(Path.Combine(folder, "saved.config")));
+
+                Assert.ThrowsAny<Exception>(() => GenericSerializer.SaveAs(new System.Collections.Generic.Dictionary<string, string>(), "saved.config"));
+                Assert.Contains("<GatewayServiceName>Saved</GatewayServiceName>", File.ReadAllText(Path.Combine(folder, "saved.config")));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = before;
+            }
+        }
+
+        [Fact]
         public void ChangingASetting_RewritesTheFile()
         {
             int before = Configuration.ServiceSettings.RecheckTimeSpan;

@@ -152,6 +152,27 @@ namespace GatewaySuite.Tests
             configuration.EthernetInterfaces.ForEach(e => e.Enabled = false);
             GatewayConfigurationServices.SetConfiguration(folder, configuration);
             Assert.Contains(";MaxInterfaces=1", Lines(Ini, "CmpBlkDrvUdp"));
+
+            // a shorter list disables the adapters after it
+            configuration = Load(Sample.Replace(";itf.2.ipaddress", "itf.2.ipaddress"));
+            configuration.EthernetInterfaces = new List<EthernetInterface> { new EthernetInterface("127.0.0.2", true) };
+            GatewayConfigurationServices.SetConfiguration(folder, configuration);
+            Assert.Contains("itf.1.ipaddress=127.0.0.2", Lines(Ini, "CmpBlkDrvUdp"));
+            Assert.Contains(";itf.2.ipaddress=127.0.0.3", Lines(Ini, "CmpBlkDrvUdp"));
+            Assert.Contains("MaxInterfaces=2", Lines(Ini, "CmpBlkDrvUdp"));
+        }
+
+        [Fact]
+        public void IniFile_ReadsLongValuesWholeAndNoSectionNamesFromAFileWithout()
+        {
+            string value = new string('x', 300);
+            string file = Path.Combine(folder, "Gateway.ini");
+            File.WriteAllText(file, "[Gateway]\r\nName=" + value + "\r\n");
+            Assert.Equal(value, new IniFile(file).ReadValue("Gateway", "Name"));
+            Assert.Equal(new[] { "Gateway" }, new IniFile(file).GetSectionNames());
+
+            File.WriteAllText(file, "; no sections\r\n");
+            Assert.Empty(new IniFile(file).GetSectionNames());
         }
 
         [Fact]

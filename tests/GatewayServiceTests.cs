@@ -114,12 +114,56 @@ namespace GatewaySuite.Tests
                 Assert.Contains("<RecheckTimeSpan>3</RecheckTimeSpan>", GatewayFixture.ConfigFileText);
                 Assert.True(timer.Enabled);
                 Assert.Equal(3 * 60000, timer.Interval);
+
+                // a switch whose start fails leaves the recheck running
+                service.SwitchGateway(Path.Combine(fixture.Root, "none", "GatewayStandIn.exe"));
+                Assert.True(timer.Enabled);
+
+                // a stored span of 0 minutes at start leaves the timer off
+                Configuration.ServiceSettings.RecheckTimeSpan = 0;
+                var started = new GatewayService();
+                Assert.False(((System.Timers.Timer)typeof(GatewayService).GetField("timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(started)).Enabled);
             }
             finally
             {
                 service.ChangeRecheckOptions(false, 5);
+                SwitchTo("GatewayA");
             }
             Assert.False(timer.Enabled);
+        }
+
+        [Fact]
+        public void Watch_StopEndsTheWatchAndARestartWatchesOnce()
+        {
+            // a service that is not installed: a failed poll every 2 s until stopped
+            int polls = 0;
+            var missing = new ServiceMonitorManaged("JaldeMexNoSuchService");
+            missing.Changed += (sender, e) => Interlocked.Increment(ref polls);
+            missing.Start();
+            Assert.True(WaitFor(() => polls >= 1));
+            missing.Stop();
+            Thread.Sleep(2500);
+            int afterStop = polls;
+            Thread.Sleep(4500);
+            Assert.Equal(afterStop, polls);
+
+            // stopped and started again while waiting: one thread reports each change
+            SwitchTo("GatewayA");
+            int changes = 0;
+            var monitor = new ServiceMonitorManaged(GatewayFixture.ServiceName);
+            monitor.Changed += (sender, e) => Interlocked.Increment(ref changes);
+            monitor.Start();
+            Assert.True(WaitFor(() => changes >= 1));
+            monitor.Stop();
+            monitor.Start();
+            Assert.True(WaitFor(() => changes >= 2));
+            service.StopGateway();
+            Thread.Sleep(1500);
+            int afterFirst = changes;
+            service.StartGateway();
+            Thread.Sleep(1500);
+            monitor.Stop();
+            Assert.Equal(afterFirst + 2, changes);
         }
 
         [Fact]
@@ -161,6 +205,38 @@ namespace GatewaySuite.Tests
                 Assert.Equal("Unknown Service", GatewayCollection.CurrentGateway.Name);
                 Assert.Null(GatewayCollection.CurrentGateway.GatewayConfiguration);
                 Assert.Contains("<Folder>" + folder + "</Folder>", GatewayFixture.ConfigFileText);
+            }
+            finally
+            {
+                SwitchTo("GatewayA");
+            }
+        }
+
+        [Fact]
+        public void ChangedProgram_IsMatchedWithoutCaseOrRecordedAsUnknown()
+        {
+            string folder = Path.Combine(fixture.Root, "GatewayY");
+            Directory.CreateDirectory(folder);
+            File.Copy(fixture.GatewayPath("GatewayA"), Path.Combine(folder, "GatewayStandIn.exe"), true);
+            try
+            {
+                SwitchTo("GatewayA");
+                GatewayCollection.CheckCurrentGateway();
+                Assert.Equal("Gateway A", GatewayCollection.CurrentGateway.Name);
+                service.StopGateway();
+
+                // the watch's recheck finds a program that no source names
+                ServiceMonitorManaged.SwitchService(GatewayFixture.ServiceName, Path.Combine(folder, "GatewayStandIn.exe"));
+                GatewayCollection.CheckCurrentGateway();
+                Assert.Equal("Unknown Service", GatewayCollection.CurrentGateway.Name);
+                Assert.Equal(Path.Combine(folder, "GatewayStandIn.exe"), GatewayCollection.CurrentGateway.Path);
+
+                // a registered path that differs from a source's in case only is that source
+                string otherCase = Path.Combine(fixture.Root, "GatewayB", "GATEWAYSTANDIN.EXE");
+                ServiceMonitorManaged.SwitchService(GatewayFixture.ServiceName, otherCase);
+                GatewayCollection.CurrentGateway = null;
+                Assert.Equal("Gateway B", GatewayCollection.CurrentGateway.Name);
+                Assert.DoesNotContain("<Executable>GATEWAYSTANDIN.EXE</Executable>", GatewayFixture.ConfigFileText);
             }
             finally
             {

@@ -137,11 +137,14 @@ namespace JaldeMex.GatewayService
             // and service settings are always saved together.
             if (genericSerializer != null && !string.IsNullOrEmpty(configurationFile))
             {
-                // Save the content of the configuration file.
-                using (XmlWriter writer = XmlWriter.Create(configurationFile,xmlWriterSettings))
+                // Save the content of the configuration file. It is written in memory first, so a
+                // failure leaves the file on disk as it was.
+                MemoryStream buffer = new MemoryStream();
+                using (XmlWriter writer = XmlWriter.Create(buffer,xmlWriterSettings))
                 {
                     genericSerializer.WriteXml(writer);
                 }
+                File.WriteAllBytes(configurationFile, buffer.ToArray());
             }
         }
 

@@ -72,9 +72,8 @@ namespace JaldeMex.GatewayService
                         currentGateway.Path = serviceBinaryPath;
                         foreach (GatewaySource gs in Gateways)
                         {
-                            // Case-sensitive here, while CheckCurrentGateway compares without
-                            // case, so the same path can match in one and not the other.
-                            if (serviceBinaryPath.Equals(gs.Path))
+                            // Compared without case, as CheckCurrentGateway does.
+                            if (String.Compare(serviceBinaryPath, gs.Path, true) == 0)
                             {
                                 currentGateway.Name = gs.Name;
                                 currentGateway.Suggested = gs.Suggested;
@@ -128,10 +127,12 @@ namespace JaldeMex.GatewayService
                     CurrentGateway = null;
                     return;
                 }
+                bool isKnownGateway = false;
                 foreach (GatewaySource gs in Gateways)
                 {
                     if (String.Compare(serviceBinaryPath, gs.Path, true) == 0)
                     {
+                        isKnownGateway = true;
                         // When several sources share the path, the last match wins.
                         CurrentGateway = new CurrentGateway
                         {
@@ -148,7 +149,12 @@ namespace JaldeMex.GatewayService
                         };
                     }
                 }
-                // This getter call rebuilds a gateway when CurrentGateway was set to null above.
+                // A binary that no known source matches drops the cached gateway, so the getter
+                // call below records it as an unknown gateway.
+                if (!isKnownGateway)
+                {
+                    currentGateway = null;
+                }
                 CurrentGateway checkedGateway = CurrentGateway;
               
             }

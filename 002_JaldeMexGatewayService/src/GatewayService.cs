@@ -54,7 +54,8 @@ namespace JaldeMex.GatewayService
 
         private void EnableTimer(int recheckTimeSpan)
         {
-            if(ServiceSettings.EnableRecheck)
+            // A span under one minute gives no valid interval, so the timer stays off.
+            if(ServiceSettings.EnableRecheck && recheckTimeSpan > 0)
             {
                 timer.Interval = 60000 * recheckTimeSpan;
                 timer.Enabled = true;
@@ -204,10 +205,14 @@ namespace JaldeMex.GatewayService
 				ServiceMonitorManaged.SwitchService(ServiceSettings.GatewayServiceName, gatewaySourcePath);
 				// Start the new gateway service
 				ServiceMonitor.StartService(ServiceSettings.GatewayServiceName);
-				EnableTimer(ServiceSettings.RecheckTimeSpan);
 			}
 			catch (Exception)
 			{
+			}
+			finally
+			{
+				// Enabled again even when the switch or the start failed.
+				EnableTimer(ServiceSettings.RecheckTimeSpan);
 			}
 		}
 

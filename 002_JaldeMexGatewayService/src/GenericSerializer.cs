@@ -419,15 +419,8 @@ namespace JaldeMex.GatewayService
         /// <param name="extraTypes">Types to include during the deserialization of the object.</param>
         public static void SaveAs<T>(T Obj, string FileName, Encoding encoding, System.Type[] extraTypes)
         {
-            // The old file is deleted first, so a failure during serialization leaves no file at
-            // all.
-            if (File.Exists(FileName))
-            {
-                File.Delete(FileName);
-            }
-            // A file name without a directory part makes GetDirectoryName return an empty string,
-            // which DirectoryInfo rejects.
-            DirectoryInfo dInfo = new DirectoryInfo(Path.GetDirectoryName(FileName));
+            // A file name without a directory part is taken in the working directory.
+            DirectoryInfo dInfo = new DirectoryInfo(Path.GetDirectoryName(Path.GetFullPath(FileName)));
             if (!dInfo.Exists)
             {
                 dInfo.Create();
@@ -445,8 +438,10 @@ namespace JaldeMex.GatewayService
             // check so such files can be read back.
             xws.CheckCharacters = false;
 
-            // CloseOutput makes disposal close the file stream as well.
-            using (XmlWriter w = XmlWriter.Create(FileName, xws))
+            // Serialized in memory first, so a failure leaves the old file as it was. CloseOutput
+            // makes disposal close the stream as well.
+            MemoryStream buffer = new MemoryStream();
+            using (XmlWriter w = XmlWriter.Create(buffer, xws))
             {
                 if (extraTypes != null)
                 {
@@ -462,6 +457,12 @@ namespace JaldeMex.GatewayService
 
             }
 
+            // The old file is replaced only once the new content is complete.
+            if (File.Exists(FileName))
+            {
+                File.Delete(FileName);
+            }
+            File.WriteAllBytes(FileName, buffer.ToArray());
         }
 
         /// <summary>

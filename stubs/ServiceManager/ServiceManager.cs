@@ -290,7 +290,7 @@ namespace System.Management
     }
 
     /// <summary>Win32_Service: each installed service with its Name and PathName.</summary>
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
         private readonly string path;
 
@@ -311,6 +311,10 @@ namespace System.Management
                     { "Name", name },
                     { "PathName", "\"" + System.ServiceProcess.ServiceStore.Read(name)[1] + "\"" }
                 })));
+        }
+
+        public void Dispose()
+        {
         }
     }
 

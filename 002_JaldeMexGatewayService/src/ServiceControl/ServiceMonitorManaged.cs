@@ -79,16 +79,18 @@ namespace JaldeMex.GatewayService.ServiceControl
                 if (monitorThread != null)
                 {
                     // Stop only clears the reference; the loop checks it after the next status
-                    // change, so the thread can stay blocked in WaitForStatus until the service
-                    // changes state.
+                    // change or failed poll, so the thread can stay blocked in WaitForStatus until
+                    // the service changes state. A Start meanwhile makes a new thread, and the old
+                    // one, no longer the monitor thread, ends at its next check.
                     monitorThread = null;
                 }
             }
         }
 
         /// <summary>
-        /// The loop ends only when monitorThread is null after a transition, or when the outer
-        /// catch swallows an exception thrown by the inner handler or by a Changed subscriber.
+        /// The loop ends when this thread is no longer monitorThread after a transition or a
+        /// failed poll, or when the outer catch swallows an exception thrown by the inner handler
+        /// or by a Changed subscriber.
         /// </summary>
         public void MonitorThread()
         {
@@ -118,6 +120,7 @@ namespace JaldeMex.GatewayService.ServiceControl
 
                         // block for the service to stop or start
                         sc.WaitForStatus(waitForChange);
+                        sc.Close();
 
                         // fire off the status event update, so we can react to restarts
                         if (Changed != null)
@@ -128,14 +131,14 @@ namespace JaldeMex.GatewayService.ServiceControl
                         }
 
                         // kick out when the thread signals us to...
-                        if (monitorThread == null)
+                        if (monitorThread != Thread.CurrentThread)
                             break;
 
                     }
                     catch (System.Exception)
                     {
                         // On any failure, including a service that does not exist, the loop raises
-                        // Changed and retries every 2 seconds instead of ending.
+                        // Changed and retries every 2 seconds until it is stopped.
                         if (sc != null)
                             sc.Close();
 
@@ -149,13 +152,21 @@ namespace JaldeMex.GatewayService.ServiceControl
 
                         // wait before iterating again, so that we don't spin!
                         Thread.Sleep(2000);
+
+                        if (monitorThread != Thread.CurrentThread)
+                            break;
                     }
                 }
             }
             catch (Exception) { }
             finally
             {
-                Stop();
+                lock (this)
+                {
+                    // A thread that Stop already released leaves a newer monitor thread running.
+                    if (monitorThread == Thread.CurrentThread)
+                        monitorThread = null;
+                }
             }
         }
 
@@ -167,15 +178,17 @@ namespace JaldeMex.GatewayService.ServiceControl
         {
             try
             {
-                ManagementClass mService = new ManagementClass("Win32_Service");
-
-                foreach (ManagementObject mInstance in mService.GetInstances())
+                using (ManagementClass mService = new ManagementClass("Win32_Service"))
+                using (ManagementObjectCollection mInstances = mService.GetInstances())
                 {
-                    if (mInstance.GetPropertyValue("Name").ToString() == ServiceName)
+                    foreach (ManagementObject mInstance in mInstances)
                     {
-                        // Trim only strips quote characters at the ends, so any arguments after
-                        // the quoted path stay in the returned string.
-                        return mInstance.GetPropertyValue("PathName").ToString().Trim('"');
+                        if (mInstance.GetPropertyValue("Name").ToString() == ServiceName)
+                        {
+                            // Trim only strips quote characters at the ends, so any arguments after
+                            // the quoted path stay in the returned string.
+                            return mInstance.GetPropertyValue("PathName").ToString().Trim('"');
+                        }
                     }
                 }
                 return string.Empty;
@@ -187,8 +200,9 @@ namespace JaldeMex.GatewayService.ServiceControl
         }
 
         /// <summary>
-        /// Uninstall runs first so the install under the same name does not collide; both steps
-        /// swallow their own errors, so a failed uninstall still lets the install be tried.
+        /// Uninstall runs first so the install under the same name does not collide; it swallows
+        /// its own errors, so a failed uninstall still lets the install be tried. A failed install
+        /// throws to the caller.
         /// </summary>
         public static void SwitchService(string serviceName, string newFilePath)
         {
@@ -197,8 +211,8 @@ namespace JaldeMex.GatewayService.ServiceControl
         }
 
         /// <summary>
-        /// Installs the service as LocalSystem with automatic start. Every error is swallowed, so
-        /// callers cannot tell whether installation succeeded.
+        /// Installs the service as LocalSystem with automatic start. An error is passed on to the
+        /// caller.
         /// </summary>
         public static void InstallService(string serviceName, string filePath)
         {
@@ -245,6 +259,7 @@ namespace JaldeMex.GatewayService.ServiceControl
             }
             catch (Exception)
             {
+                throw;
             }
         }
 

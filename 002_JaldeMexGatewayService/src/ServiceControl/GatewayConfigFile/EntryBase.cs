@@ -27,8 +27,8 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
             this.indexOffset = indexOffset;
 
             IsComment = content.StartsWith(";");
-            // The last '=' is used, so a value containing '=' is cut at its final '='.
-            int eqPos = content.LastIndexOf("=");
+            // The first '=' ends the key, so a value may itself contain '='.
+            int eqPos = content.IndexOf("=");
 
             if (eqPos != -1)
             {
@@ -43,9 +43,9 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
                     Key = LeftFromValueParts[keyOffset];
 
                     int index = -1;
-                    // A non-numeric index fails TryParse and leaves 0, so it is not caught by the
-                    // -1 check; only a literal "-1" index makes the entry invalid.
-                    int.TryParse(LeftFromValueParts[indexOffset].Trim(), out index);
+                    // A non-numeric index, like a literal "-1", makes the entry invalid.
+                    if (!int.TryParse(LeftFromValueParts[indexOffset].Trim(), out index))
+                        index = -1;
                     Index = index;
 
                     IsValid = Index != -1;

@@ -127,7 +127,8 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
 
         /// <summary>
         /// Writes the list back positionally onto the existing ipaddress lines; adapters beyond the
-        /// existing line count are dropped, and no lines are added.
+        /// existing line count are dropped, no lines are added, and lines beyond the list are
+        /// commented out.
         /// </summary>
         private void WriteEthernetInterfaces()
         {
@@ -140,9 +141,8 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
             int index = 0;
             foreach (IEntry entry in this.cmpBlkDrvUdpSection.SectionEntries)
             {
-                // Any sub-section marker switches to adapter mode here, unlike the read side,
-                // which needs the exact Scanned IP Addresses marker.
-                if (entry.IsSubSectionMarker)
+                // Only the Scanned IP Addresses marker switches to adapter mode, as on the read side.
+                if (entry.IsSubSectionMarker && entry.ToString().Equals(";# Scanned IP Addresses", StringComparison.OrdinalIgnoreCase))
                 {
                     isScannedAdapters = true;
                     continue;
@@ -178,6 +178,11 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
                             }
 
                             index++;
+                        }
+                        else if (entry.Key.Equals("ipaddress", StringComparison.OrdinalIgnoreCase))
+                        {
+                            // An adapter beyond the assigned list is disabled.
+                            entry.IsComment = true;
                         }
                     }
                 }

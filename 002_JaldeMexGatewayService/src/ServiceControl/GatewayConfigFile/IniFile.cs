@@ -97,11 +97,12 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
 			// back as written.
 			string fullSectionNames = System.Text.Encoding.ASCII.GetString(sectionNamesBytes);
 
-			// Trim results to not to have empty strings.
-			int leadingTrimPosition = fullSectionNames.IndexOf("\0\0");
+			// Trim results to not to have empty strings. The search is ordinal, as a culture
+			// comparison may ignore NUL characters.
+			int leadingTrimPosition = fullSectionNames.IndexOf("\0\0", StringComparison.Ordinal);
 
-			// Split full section names string
-			return fullSectionNames.Substring(0, leadingTrimPosition).Split('\0');
+			// Split full section names string; a file without sections gives no names.
+			return fullSectionNames.Substring(0, leadingTrimPosition).Split(new[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
 		}
 
 		/// <summary>
@@ -140,13 +141,13 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
 			// The initial buffer size.
 			currentBufferSize = 256;
 			resultSize = currentBufferSize;
-			// Uses the same truncation protocol as GetSectionNames, starting at 256 bytes and
-			// doubling each time.
-			returnedValue = currentBufferSize + 2;
+			// A cut value is reported as the buffer size minus one (minus two only for lists such
+			// as the section names), starting at 256 bytes and doubling each time.
+			returnedValue = currentBufferSize + 1;
 
 			// When the current buffer size is more than or equal to the result size
 			// means that not all buffer was filled by target data (we allocated more than it's needed).
-			while(resultSize != 0 && resultSize == (returnedValue - 2))
+			while(resultSize != 0 && resultSize == (returnedValue - 1))
 			{
 				valueBytes = new byte[currentBufferSize];
 
@@ -237,17 +238,24 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
 
 			string tempFileName = Path.GetTempFileName();
 
-			using(StreamWriter output = new StreamWriter(tempFileName))
+			try
 			{
-				WriteSectionToOutput(content, section, output);
-				output.Close();
-			}
+				using(StreamWriter output = new StreamWriter(tempFileName))
+				{
+					WriteSectionToOutput(content, section, output);
+					output.Close();
+				}
 
-			// Overwrites the original only after the temporary file has been fully written and
-			// closed.
-			File.Copy(tempFileName, filename, true);
-			// A temporary file that cannot be deleted is left behind and does not fail the write.
-			TryToDeleteFile(tempFileName);
+				// Overwrites the original only after the temporary file has been fully written and
+				// closed.
+				File.Copy(tempFileName, filename, true);
+			}
+			finally
+			{
+				// Also after a failed write. A temporary file that cannot be deleted is left
+				// behind and does not fail the write.
+				TryToDeleteFile(tempFileName);
+			}
 		}
 
 		/// <summary>
