@@ -137,6 +137,49 @@ namespace GatewaySuite.Tests
         }
 
         [Fact]
+        public void Apply_WithTheBluetoothPortOutsideTheList_SendsTheOtherSettings()
+        {
+            string ini = Path.Combine(fixture.Root, "GatewayA", "Gateway.ini");
+            string original = File.ReadAllText(ini);
+            var channel = typeof(ServiceDiscovery).GetField("channel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var service = new GatewayService();
+            channel.SetValue(null, service);
+            try
+            {
+                service.SwitchGateway(fixture.GatewayPath("GatewayA"));
+                GatewayCollection.CheckCurrentGateway();
+                var configuration = GatewayConfigurationServices.GetConfiguration(Path.Combine(fixture.Root, "GatewayA"));
+                configuration.GetDeviceDriverByID("M2xx_Bluetooth").ComPort = "300";
+                callback.CurrentGateway(new CurrentGateway { Name = "Gateway A", Path = fixture.GatewayPath("GatewayA"), Status = "Stopped", Suggested = true, GatewayConfiguration = configuration });
+                Assert.True(ui.WaitFor(() => ui.Field<CheckBox>("chkForwardScannedDevices").Checked));
+
+                // what the OK button applies, after the user unchecks parallel routing
+                ui.Invoke(() => ui.Field<CheckBox>("chkForwardScannedDevices").Checked = false);
+                ui.Invoke(() => typeof(GatewayManagementConsole).GetMethod("UpdateGatewayConfigurationAndRestartGatewayIfRequired", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(ui.Form, null));
+
+                Assert.Contains("0.EnableParallelRouting=2", File.ReadAllText(ini));
+            }
+            finally
+            {
+                channel.SetValue(null, null);
+                File.WriteAllText(ini, original);
+            }
+        }
+
+        [Fact]
+        public void PublishedNotification_ReachesEverySubscriberThoughOneThrows()
+        {
+            var reached = new System.Threading.ManualResetEvent(false);
+            Action<string> notification = address => { throw new InvalidOperationException(address); };
+            notification += address => reached.Set();
+
+            PublishNotification.PublishNotificationEvent(notification, "net.pipe://localhost/gateway");
+
+            Assert.True(reached.WaitOne(5000));
+            System.Threading.Thread.Sleep(1000);
+        }
+
+        [Fact]
         public void RemoteConnectionsTab_ReportsAnUnreachableGateway()
         {
             var control = ui.Field<RemoteConnectionControl>("remoteConnectionControl");
@@ -192,6 +235,21 @@ namespace GatewaySuite.Tests
 
                 Assert.True(control.IsModified);
                 Assert.Equal(new[] { "127.0.0.2:False", "127.0.0.3:False" }, interfaces.Select(i => i.IpAddress + ":" + i.Enabled));
+
+                // an address picked from the list is stored without its interface name
+                var combo = (ComboBox)typeof(ScannedIpAddressesControl).GetField("cmbIpAddress1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(control);
+                combo.Items.Add(new IpAddressListViewItem(IPAddress.Parse("10.0.0.5"), "eth0", check("chkIpAddress1")));
+                combo.SelectedIndex = 0;
+                control.UpdateEthernetInterfaces(interfaces);
+                Assert.Equal("10.0.0.5", interfaces[0].IpAddress);
+
+                // an empty list's edit portion is drawn with index -1
+                using (var bitmap = new System.Drawing.Bitmap(100, 20))
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                {
+                    typeof(ScannedIpAddressesControl).GetMethod("OnIpAddressComboBoxDrawItem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(control, new object[] { new ComboBox(), new DrawItemEventArgs(graphics, combo.Font, new System.Drawing.Rectangle(0, 0, 100, 20), -1, DrawItemState.None) });
+                }
             }
         }
 

@@ -31,6 +31,14 @@ namespace GatewaySuite.Tests
         }
 
         [Fact]
+        public void Start_WithAHostThatNeverOpens_FailsAfterItsAttempts()
+        {
+            // Mono opens neither the pipe at the machine's name nor the announcement, so each of
+            // the 24 attempts fails, 5 s apart.
+            Assert.ThrowsAny<Exception>(() => new Service().Start());
+        }
+
+        [Fact]
         public void Stop_ClosesAHostThatOpenedAndIgnoresOneThatDidNot()
         {
             new Service().Stop();

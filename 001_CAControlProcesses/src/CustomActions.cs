@@ -68,13 +68,16 @@ namespace CAControlProcesses
                 {
                     sb.AppendLine(exeName + " Process found!");
                     counter++;
+                    process.Dispose();
                 }
 
                 // The program is started only when no copy is running and the file exists;
                 // otherwise one of the two branches below logs why.
                 if (counter == 0 && File.Exists(fileName))
                 {
-                    Process.Start(fileName);
+                    using (Process.Start(fileName))
+                    {
+                    }
                     sb.AppendLine("Success" + exeName);
                 }
                 else if (counter != 0)
@@ -156,6 +159,7 @@ namespace CAControlProcesses
                     // StartInfo.FileName is only filled for processes started through this Process
                     // object, so for the other entries it is normally empty.
                     sb.AppendLine(" - " + process.ProcessName + " [" + process.StartInfo.FileName + "]");
+                    process.Dispose();
                 }
 
                 processes = Process.GetProcessesByName(exeName);
@@ -168,6 +172,7 @@ namespace CAControlProcesses
                     process.Kill();
                     sb.AppendLine("Success Kill " + process.StartInfo.FileName);
                     counter++;
+                    process.Dispose();
                 }
 
                 // The count covers only the kills that succeeded before the loop ended.
@@ -233,6 +238,8 @@ namespace CAControlProcesses
                     // that it finished. The exit code is never checked.
                     scProcess.Start();
                     sb.Append("Done");
+                    // Releases the handle only; the command goes on running.
+                    scProcess.Dispose();
                 }
                 else
                 {
@@ -296,6 +303,8 @@ namespace CAControlProcesses
                     sb.Append("Executing Command....");
                     scProcess.Start();
                     sb.Append("Done");
+                    // Releases the handle only; the command goes on running.
+                    scProcess.Dispose();
                 }
                 else
                 {
@@ -356,6 +365,8 @@ namespace CAControlProcesses
                     sb.Append("Executing Command.... ");
                     scProcess.Start();
                     sb.Append("Done");
+                    // Releases the handle only; the command goes on running.
+                    scProcess.Dispose();
                 }
                 else
                 {

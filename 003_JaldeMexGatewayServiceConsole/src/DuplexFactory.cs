@@ -105,6 +105,7 @@ namespace JaldeMex.GatewayServiceConsole
         }
         static IGatewayService channel = null;
         static NetNamedPipeBinding binding = null;
+        static readonly object sync = new object();
 
         /// <summary>
         /// Creates a second announcement host that is not opened or kept; only the host returned to
@@ -312,26 +313,35 @@ namespace JaldeMex.GatewayServiceConsole
 
         /// <summary>
         /// Aborting the old factory before replacing it keeps only one factory alive; its Opened
-        /// handler is removed first so it cannot rebuild the channel.
+        /// handler and its channel's handlers are removed first so that neither the factory nor
+        /// the aborted channel can rebuild the connection. One rebuild runs at a time.
         /// </summary>
         private static void CreateCommunicationToServiceHost()
         {
             // Create the service host factory
-            try
+            lock (sync)
             {
-                // Close the old communication channel to the service host
-                if (duplexFactory != null)
+                try
                 {
-                    duplexFactory.Opened -= new EventHandler(DuplexFactory_Opened);
-                    duplexFactory.Abort();
-                    duplexFactory = null;
+                    // Close the old communication channel to the service host
+                    if (duplexFactory != null)
+                    {
+                        duplexFactory.Opened -= new EventHandler(DuplexFactory_Opened);
+                        if (channel != null)
+                        {
+                            ((IClientChannel)channel).Faulted -= new EventHandler(ChannelFaulted);
+                            ((IClientChannel)channel).Closed -= new EventHandler(ChannelClosed);
+                        }
+                        duplexFactory.Abort();
+                        duplexFactory = null;
+                    }
+                    duplexFactory = new DuplexChannelFactory<IGatewayService>(InstanceContext, Binding, Address);
+                    duplexFactory.Opened += new EventHandler(DuplexFactory_Opened);
+                    duplexFactory.Open();
                 }
-                duplexFactory = new DuplexChannelFactory<IGatewayService>(InstanceContext, Binding, Address);
-                duplexFactory.Opened += new EventHandler(DuplexFactory_Opened);
-                duplexFactory.Open();
-            }
-            catch (Exception e)
-            {
+                catch (Exception e)
+                {
+                }
             }
         }
 
@@ -373,10 +383,17 @@ namespace JaldeMex.GatewayServiceConsole
                 findCriteria.Duration = TimeSpan.FromSeconds(10);
                 // Create the discovery proxy
                 var discoveryClient = new DiscoveryClient(discoveryEndpoint);
-                // Find the service with the criteria
-                var findResponse = discoveryClient.Find(findCriteria);
-                // Close the proxy
-                discoveryClient.Close();
+                FindResponse findResponse;
+                try
+                {
+                    // Find the service with the criteria
+                    findResponse = discoveryClient.Find(findCriteria);
+                }
+                finally
+                {
+                    // Close the proxy, also after a failed find
+                    discoveryClient.Close();
+                }
 
                 // Process the found endpoints
                 foreach (var endpoint in findResponse.Endpoints)

@@ -80,15 +80,16 @@ namespace JaldeMex.GatewayServiceConsole
         /// <summary>
         /// Sender is always null because the publisher is static.
         /// </summary>
-        public static void CurrentGatewayChanged(CurrentGateway gateway) { if (currentGatewayEventHandler != null) { currentGatewayEventHandler(null, new CurrentGatewayChangedEventArgs(gateway)); } }
+        public static void CurrentGatewayChanged(CurrentGateway gateway) { var handler = currentGatewayEventHandler; if (handler != null) { handler(null, new CurrentGatewayChangedEventArgs(gateway)); } }
 
         // RecheckSettings events
         public static event RecheckSettingsEventHandler currentRecheckSettingsEventHandler;
         public static void RecheckSettingsChanged(bool recheckEnabled, int recheckInterval) 
         {
-            if (currentRecheckSettingsEventHandler != null)
+            var handler = currentRecheckSettingsEventHandler;
+            if (handler != null)
             {
-                currentRecheckSettingsEventHandler(null, new RecheckSettingsChangedEventArgs(recheckEnabled, recheckInterval));
+                handler(null, new RecheckSettingsChangedEventArgs(recheckEnabled, recheckInterval));
             } 
         }
 
@@ -96,9 +97,10 @@ namespace JaldeMex.GatewayServiceConsole
         public static event GatewaySourceCollectionEventHandler currentGatewayCollectionEventHandler;
         public static void GatewaySourceCollectionChanged(ObservableCollection<GatewaySource> installedGatewayCollection) 
         {
-            if (currentGatewayCollectionEventHandler != null)
+            var handler = currentGatewayCollectionEventHandler;
+            if (handler != null)
             {
-                currentGatewayCollectionEventHandler(null, new GatewaySourceCollectionChangedEventArgs(installedGatewayCollection));
+                handler(null, new GatewaySourceCollectionChangedEventArgs(installedGatewayCollection));
             }
         }
 
@@ -115,7 +117,14 @@ namespace JaldeMex.GatewayServiceConsole
             var queueDelegate = new WaitCallback(state =>
             {
                 var action = state as Action<string>;
-                action(address);
+                try
+                {
+                    action(address);
+                }
+                catch (Exception)
+                {
+                    // A throwing subscriber must not end the process from a pool thread.
+                }
             });
 
             foreach (var del in delegates)

@@ -16,8 +16,8 @@ namespace JaldeMex.GatewayServiceConsole
         [STAThread]
         static void Main()
         {
-            // Any exception from startup or the message loop is swallowed here, so the process
-            // simply exits without a message.
+            // An exception from startup or the message loop is shown to the user before the
+            // process exits.
             try
             {                
                 Application.EnableVisualStyles();
@@ -33,6 +33,7 @@ namespace JaldeMex.GatewayServiceConsole
             }
             catch (Exception ex)
             {
+                Model.Messages.ShowError(ex.Message);
             }
         }
 

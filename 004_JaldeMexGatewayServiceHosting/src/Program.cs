@@ -26,7 +26,7 @@ namespace JaldeMex.GatewayServiceHosting
                 Console.WriteLine("WCF-Service is starting...");
                 Service service = new Service();
                 // Start blocks through its retries, up to about 2 minutes, before "running" is
-                // printed.
+                // printed; a host that never opens ends the program with the last error.
                 service.Start();
                 Console.WriteLine("WCF-Service running.");
                 // Keeps the host open until Enter is pressed.

@@ -26,7 +26,10 @@ namespace JaldeMex.GatewayServiceHosting
 
         protected override void OnStart(string[] args)
         {
-            Start();
+            // The attempts to open the host can take two minutes, longer than the service control
+            // manager waits for OnStart, so they run on a thread of their own; a host that never
+            // opens ends the service with its error.
+            new Thread(Start) { IsBackground = true }.Start();
         }
 
         /// <summary>
@@ -35,7 +38,7 @@ namespace JaldeMex.GatewayServiceHosting
         public void Start()
         {
             // Each failed attempt waits 5 seconds, so 24 attempts give about 2 minutes before
-            // giving up silently with the host unopened.
+            // the last error is passed on to the caller.
             for(int i=0; i< 24; i++)    // 2 minutes (24 * 5 sec)
             {
                 try
@@ -48,6 +51,16 @@ namespace JaldeMex.GatewayServiceHosting
                 catch(Exception exception)
                 {
                     ServiceDebugger.WriteExceptionAndStackTrace(exception, true);
+                    // The failed host is released before the next attempt replaces it.
+                    if (host != null)
+                    {
+                        host.Abort();
+                    }
+                    // After the last attempt the error goes to the caller.
+                    if (i == 23)
+                    {
+                        throw;
+                    }
                     Thread.Sleep(5 * 1000); // 5 sec
                     continue;
                 }

@@ -57,8 +57,10 @@ namespace JaldeMex.GatewayServiceTrayApplication
                     }
                 }
             }
-            catch(Exception)
+            catch(Exception exception)
             {
+                // A failed start is shown before the program ends.
+                System.Windows.Forms.MessageBox.Show(exception.Message);
             }
         }
 

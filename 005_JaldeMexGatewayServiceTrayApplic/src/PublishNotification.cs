@@ -83,8 +83,9 @@ namespace JaldeMex.GatewayServiceTrayApplication
         public static void CurrentGatewayChanged(CurrentGateway gateway)
         {
             // With no subscriber, the notification is dropped, not queued for later.
-            if (currentGatewayEventHandler != null)
-                currentGatewayEventHandler(null, new CurrentGatewayChangedEventArgs(gateway));
+            CurrentGatewayEventHandler handler = currentGatewayEventHandler;
+            if (handler != null)
+                handler(null, new CurrentGatewayChangedEventArgs(gateway));
         }
 
         // ------------------------------------------------------------------------------------
@@ -94,8 +95,9 @@ namespace JaldeMex.GatewayServiceTrayApplication
         // Notifies the subscribers that the recheck settings have been changed
         public static void RecheckSettingsChanged(bool recheckEnabled, int recheckInterval)
         {
-            if (currentRecheckSettingsEventHandler != null)
-                currentRecheckSettingsEventHandler(null, new RecheckSettingsChangedEventArgs(recheckEnabled, recheckInterval));
+            RecheckSettingsEventHandler handler = currentRecheckSettingsEventHandler;
+            if (handler != null)
+                handler(null, new RecheckSettingsChangedEventArgs(recheckEnabled, recheckInterval));
         }
 
         // ------------------------------------------------------------------------------------
@@ -105,8 +107,9 @@ namespace JaldeMex.GatewayServiceTrayApplication
         // Notifies the subscribers that the installed gateway collection has been changed
         public static void GatewaySourceCollectionChanged(ObservableCollection<GatewaySource> installedGatewayCollection)
         {
-            if (currentGatewayCollectionEventHandler != null)
-                currentGatewayCollectionEventHandler(null, new GatewaySourceCollectionChangedEventArgs(installedGatewayCollection));
+            GatewaySourceCollectionEventHandler handler = currentGatewayCollectionEventHandler;
+            if (handler != null)
+                handler(null, new GatewaySourceCollectionChangedEventArgs(installedGatewayCollection));
         }
         
         /// <summary>
@@ -124,7 +127,14 @@ namespace JaldeMex.GatewayServiceTrayApplication
             // Action<string>.
             WaitCallback method = (Object state) =>
             {
-                (state as System.Action<string>)(address);
+                try
+                {
+                    (state as System.Action<string>)(address);
+                }
+                catch (Exception)
+                {
+                    // A throwing subscriber must not end the process from a pool thread.
+                }
             };
 
             System.Threading.WaitCallback waitCallback = method;

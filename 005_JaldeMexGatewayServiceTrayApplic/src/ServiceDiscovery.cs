@@ -73,6 +73,8 @@ namespace JaldeMex.GatewayServiceTrayApplication
 
         private static IGatewayService channel = null;
 
+        private static readonly object sync = new object();
+
         /// <summary>
         /// Constructor of the ServiceDiscovery class
         /// </summary>
@@ -158,29 +160,38 @@ namespace JaldeMex.GatewayServiceTrayApplication
         }
 
         /// <summary>
-        /// Creates the communication to the service host
+        /// Creates the communication to the service host; one rebuild runs at a time.
         /// </summary>
         private static void CreateCommunicationToServiceHost()
         {
-            try
+            lock (sync)
             {
-                if (DuplexFactory != null)
+                try
                 {
-                    // The old factory's Opened handler is detached first so the aborted factory
-                    // cannot create a channel.
-                    DuplexFactory.Opened -= DuplexFactory_Opened;
-                    DuplexFactory.Abort();
-                    DuplexFactory = null;
-                }
+                    if (DuplexFactory != null)
+                    {
+                        // The old factory's Opened handler and its channel's handlers are detached
+                        // first, so neither the aborted factory nor its aborted channel can
+                        // rebuild the connection.
+                        DuplexFactory.Opened -= DuplexFactory_Opened;
+                        if (channel != null)
+                        {
+                            ((IClientChannel)channel).Faulted -= ChannelFaulted;
+                            ((IClientChannel)channel).Closed -= ChannelClosed;
+                        }
+                        DuplexFactory.Abort();
+                        DuplexFactory = null;
+                    }
 
-                DuplexFactory = new DuplexChannelFactory<IGatewayService>(InstanceContext, Binding, Address);
-                // Attached before Open, so the channel is created and subscribed as soon as the
-                // factory is open.
-                DuplexFactory.Opened += DuplexFactory_Opened;
-                DuplexFactory.Open();
-            }
-            catch (Exception)
-            {
+                    DuplexFactory = new DuplexChannelFactory<IGatewayService>(InstanceContext, Binding, Address);
+                    // Attached before Open, so the channel is created and subscribed as soon as the
+                    // factory is open.
+                    DuplexFactory.Opened += DuplexFactory_Opened;
+                    DuplexFactory.Open();
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
@@ -328,9 +339,16 @@ namespace JaldeMex.GatewayServiceTrayApplication
                 criteria.Duration = TimeSpan.FromSeconds(10);
 
                 DiscoveryClient client = new DiscoveryClient(discoveryEndpoint);
-                // Blocks until ten results arrive or the full ten seconds have passed.
-                FindResponse response = client.Find(criteria);
-                client.Close();
+                FindResponse response;
+                try
+                {
+                    // Blocks until ten results arrive or the full ten seconds have passed.
+                    response = client.Find(criteria);
+                }
+                finally
+                {
+                    client.Close();
+                }
                 // If several local endpoints answer, the last one wins, and each assignment
                 // rebuilds the connection.
                 foreach (EndpointDiscoveryMetadata endpoint in response.Endpoints)

@@ -201,7 +201,8 @@ namespace JaldeMex.GatewayServiceConsole.GUI
                     foreach (GatewaySource gatewaySource in GatewayCollection)
                     {
                         Version gatewayFileVersion;
-                        if (gatewaySource.Installed && !gatewaySource.Suggested)
+                        // A gateway whose program is gone by now is left out.
+                        if (gatewaySource.Installed && !gatewaySource.Suggested && System.IO.File.Exists(gatewaySource.Path))
                         {
                             // Gateways whose file version cannot be parsed are skipped, so they
                             // never take part in the choice.
@@ -482,12 +483,14 @@ namespace JaldeMex.GatewayServiceConsole.GUI
 
                 ServiceDiscovery.ChangeRecheckSettings(this.checkBoxKeepActive.Checked, Convert.ToInt32(this.numericUpDownRecheck.Value));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // NoImplementationNeeded
+                // A failed apply is shown and the dialog stays open, so the user can retry or
+                // cancel.
+                Messages.ShowError(ex.Message);
+                return;
             }
 
-            // This close also runs after an exception, so a failed apply still closes the dialog.
             this.Close();
         }
 
@@ -822,7 +825,11 @@ namespace JaldeMex.GatewayServiceConsole.GUI
                 driverLmc078Usb.CheckWithPortNames[0] = this.cmbLmc078UsbCheckWithPortName.Text;
             }
             driverM2xxBluetooth.Enabled = this.chkM2xxBluetooth.Checked;
-            driverM2xxBluetooth.ComPort = this.cmbM2xxBluetoothComPort.SelectedItem.ToString();
+            // A stored port outside the list selects nothing and is kept as it is.
+            if (this.cmbM2xxBluetoothComPort.SelectedItem != null)
+            {
+                driverM2xxBluetooth.ComPort = this.cmbM2xxBluetoothComPort.SelectedItem.ToString();
+            }
 
             // ethernet interface selection
             if (this.grpIpAddressesToScan.Enabled && updatedGatewayConfiguration.EthernetInterfaces != null)
@@ -994,7 +1001,7 @@ namespace JaldeMex.GatewayServiceConsole.GUI
             using (var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity WHERE ConfigManagerErrorCode = 0"))
             {
                 var portNames = searcher.Get();
-                foreach (var entry in searcher.Get())
+                foreach (var entry in portNames)
                 {
                     var description = entry.GetPropertyValue("Name") as string;
                     // A device is listed only when its name contains both "USB" and "(COM",

@@ -107,7 +107,7 @@ namespace JaldeMex.GatewayServiceConsole.GUI
             if (ethernetInterfaces.Count > 0)
             {
                 ethernetInterfaces[0].Enabled = chkIpAddress1.Checked;
-                // Stores the combo box text as typed or selected.
+                // Stores the address as typed or selected.
                 ethernetInterfaces[0].IpAddress = GetIpAddressFromComboBox(cmbIpAddress1);
             }
 
@@ -266,6 +266,12 @@ namespace JaldeMex.GatewayServiceConsole.GUI
         /// <param name="e">The <see cref="System.Windows.Forms.DrawItemEventArgs" /> instance containing the event data.</param>
         private void OnIpAddressComboBoxDrawItem(object sender, DrawItemEventArgs e)
         {
+            // Index -1 (an empty list, or the edit portion) has no item to draw.
+            if (e.Index < 0)
+            {
+                return;
+            }
+
             IpAddressListViewItem lvi = ((ComboBox)sender).Items[e.Index] as IpAddressListViewItem;
 
             Brush textBrush = null;
@@ -297,6 +303,7 @@ namespace JaldeMex.GatewayServiceConsole.GUI
             // puts it at Left+117.
             x = Math.Max(e.Bounds.Left + 100, x + stringSize.Width + 5);
             e.Graphics.DrawString(lvi.NetworkInterfaceName, e.Font, textBrush, x, y);
+            textBrush.Dispose();
         }
 
         private bool AreAllIpAddressSectionsDisabled()
@@ -327,6 +334,13 @@ namespace JaldeMex.GatewayServiceConsole.GUI
 
         private string GetIpAddressFromComboBox(ComboBox comboBox)
         {
+            // A picked item shows the address with the interface name; only the address is stored.
+            IpAddressListViewItem item = comboBox.SelectedItem as IpAddressListViewItem;
+            if (item != null && comboBox.Text == item.ToString())
+            {
+                return item.IpAddress.ToString();
+            }
+
             return comboBox.Text;
         }
     }

@@ -97,7 +97,9 @@ namespace JaldeMex.GatewayServiceConsole.RemoteConnection
                 }
                 // case : NOT IP address(with result destination ip-address)
                 ipHost = Dns.GetHostEntry(words[0]);
-                if (ipHost.AddressList.Length == 0)
+                // The first IPv4 address is taken; the message has room for four bytes only.
+                IPAddress ipAddress = Array.Find(ipHost.AddressList, address => address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork);
+                if (ipAddress == null)
                 {
                     IP1 = 0;
                     IP2 = 0;
@@ -105,12 +107,10 @@ namespace JaldeMex.GatewayServiceConsole.RemoteConnection
                     IP4 = 0;
                     return false;
                 }
-                // Takes the first resolved address; an IPv6 first entry has 16 bytes, so only its
-                // first four would be used.
-                IP1 = ipHost.AddressList[0].GetAddressBytes()[0];
-                IP2 = ipHost.AddressList[0].GetAddressBytes()[1];
-                IP3 = ipHost.AddressList[0].GetAddressBytes()[2];
-                IP4 = ipHost.AddressList[0].GetAddressBytes()[3];
+                IP1 = ipAddress.GetAddressBytes()[0];
+                IP2 = ipAddress.GetAddressBytes()[1];
+                IP3 = ipAddress.GetAddressBytes()[2];
+                IP4 = ipAddress.GetAddressBytes()[3];
                 return true;
             }
             catch (Exception e)

@@ -192,7 +192,7 @@ namespace JaldeMex.GatewayServiceTrayApplication.GUI.AboutBox
 			this.picToolImage.Image = this.toolImage;
 			this.lblCopyright.Text = assemblyInfos.Copyright;
 			this.lblToolName.Text = this.toolName;
-			this.lblToolVersionString.Text = assemblyInfos.Version;
+			this.lblToolVersionString.Text = this.toolVersion;
 			this.lblCopyright3S.Text = assemblyInfos.Copyright;
 			try
 			{
