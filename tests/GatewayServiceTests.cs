@@ -99,7 +99,31 @@ namespace GatewaySuite.Tests
 
             service.StartGateway();
             Assert.True(WaitFor(() => GatewayCollection.CurrentGateway.Status == "Running"));
+
+            // stopped and started again while waiting: one thread reports each change
             monitor.Stop();
+            int beforeRestart = changes;
+            monitor.Start();
+            Assert.True(WaitFor(() => changes > beforeRestart));
+            service.StopGateway();
+            Thread.Sleep(1500);
+            int afterFirst = changes;
+            service.StartGateway();
+            Thread.Sleep(1500);
+            monitor.Stop();
+            Assert.Equal(afterFirst + 2, changes);
+
+            // a service that is not installed: a failed poll every 2 s until stopped
+            int polls = 0;
+            var missing = new ServiceMonitorManaged("JaldeMexNoSuchService");
+            missing.Changed += (sender, e) => Interlocked.Increment(ref polls);
+            missing.Start();
+            Assert.True(WaitFor(() => polls >= 1));
+            missing.Stop();
+            Thread.Sleep(2500);
+            int afterStop = polls;
+            Thread.Sleep(4500);
+            Assert.Equal(afterStop, polls);
         }
 
         [Fact]
@@ -130,40 +154,6 @@ namespace GatewaySuite.Tests
                 SwitchTo("GatewayA");
             }
             Assert.False(timer.Enabled);
-        }
-
-        [Fact]
-        public void Watch_StopEndsTheWatchAndARestartWatchesOnce()
-        {
-            // a service that is not installed: a failed poll every 2 s until stopped
-            int polls = 0;
-            var missing = new ServiceMonitorManaged("JaldeMexNoSuchService");
-            missing.Changed += (sender, e) => Interlocked.Increment(ref polls);
-            missing.Start();
-            Assert.True(WaitFor(() => polls >= 1));
-            missing.Stop();
-            Thread.Sleep(2500);
-            int afterStop = polls;
-            Thread.Sleep(4500);
-            Assert.Equal(afterStop, polls);
-
-            // stopped and started again while waiting: one thread reports each change
-            SwitchTo("GatewayA");
-            int changes = 0;
-            var monitor = new ServiceMonitorManaged(GatewayFixture.ServiceName);
-            monitor.Changed += (sender, e) => Interlocked.Increment(ref changes);
-            monitor.Start();
-            Assert.True(WaitFor(() => changes >= 1));
-            monitor.Stop();
-            monitor.Start();
-            Assert.True(WaitFor(() => changes >= 2));
-            service.StopGateway();
-            Thread.Sleep(1500);
-            int afterFirst = changes;
-            service.StartGateway();
-            Thread.Sleep(1500);
-            monitor.Stop();
-            Assert.Equal(afterFirst + 2, changes);
         }
 
         [Fact]
