@@ -96,6 +96,15 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
             }
         }
 
+        /// <summary>
+        /// The marker ";# Scanned IP Addresses" (case ignored) that starts the adapter lines, on
+        /// the read and the write side alike.
+        /// </summary>
+        private static bool IsScannedAdaptersMarker(IEntry entry)
+        {
+            return entry.IsSubSectionMarker && entry.ToString().Equals(";# Scanned IP Addresses", StringComparison.OrdinalIgnoreCase);
+        }
+
         private void InitializeEthernetInterfaces()
         {
             this.ethernetInterfaces.Clear();
@@ -105,7 +114,7 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
             {
                 // Only entries after the exact marker text ";# Scanned IP Addresses" (case
                 // ignored) count as adapters.
-                if (entry.IsSubSectionMarker && entry.ToString().Equals(";# Scanned IP Addresses", StringComparison.OrdinalIgnoreCase))
+                if (IsScannedAdaptersMarker(entry))
                 {
                     isScannedAdapters = true;
                     continue;
@@ -142,7 +151,7 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
             foreach (IEntry entry in this.cmpBlkDrvUdpSection.SectionEntries)
             {
                 // Only the Scanned IP Addresses marker switches to adapter mode, as on the read side.
-                if (entry.IsSubSectionMarker && entry.ToString().Equals(";# Scanned IP Addresses", StringComparison.OrdinalIgnoreCase))
+                if (IsScannedAdaptersMarker(entry))
                 {
                     isScannedAdapters = true;
                     continue;
