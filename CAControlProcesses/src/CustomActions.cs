@@ -22,7 +22,7 @@ namespace CAControlProcesses
         {
             StringBuilder sb = new StringBuilder();
             string fileName = "?";
-            string tempS = "?";
+            string immediateData = "?";
 
             try
             {
@@ -35,15 +35,15 @@ namespace CAControlProcesses
                 }
                 else
                 {
-                    tempS = session["CA_IMMEDIATEDATA"];
-                    sb.AppendLine("IMMEDIATE Passed Data: " + tempS);
+                    immediateData = session["CA_IMMEDIATEDATA"];
+                    sb.AppendLine("IMMEDIATE Passed Data: " + immediateData);
 
-                    if (tempS.Contains("FILENAME="))
+                    if (immediateData.Contains("FILENAME="))
                     {
                         // Everything after the first '=' is taken, so "FILENAME=C:\a=b.exe" yields
                         // "C:\a=b.exe". If the key is absent, fileName stays "?" and no process
                         // will match it.
-                        fileName = tempS.Substring(tempS.IndexOf("=") + 1);
+                        fileName = immediateData.Substring(immediateData.IndexOf("=") + 1);
                     }
                 }
 
@@ -113,7 +113,7 @@ namespace CAControlProcesses
         {
             StringBuilder sb = new StringBuilder();
             string fileName = "?";
-            string tempS = "?";
+            string immediateData = "?";
 
             try
             {
@@ -129,12 +129,12 @@ namespace CAControlProcesses
                 }
                 else
                 {
-                    tempS = session["CA_IMMEDIATEDATA"];
-                    sb.AppendLine("IMMEDIATE Passed Data: " + tempS);
+                    immediateData = session["CA_IMMEDIATEDATA"];
+                    sb.AppendLine("IMMEDIATE Passed Data: " + immediateData);
 
-                    if (tempS.Contains("FILENAME="))
+                    if (immediateData.Contains("FILENAME="))
                     {
-                        fileName = tempS.Substring(tempS.IndexOf("=") + 1);
+                        fileName = immediateData.Substring(immediateData.IndexOf("=") + 1);
                     }
                 }
 
@@ -197,7 +197,7 @@ namespace CAControlProcesses
         {
             StringBuilder sb = new StringBuilder();
             string cmdParams = "?";
-            string tempS = "?";
+            string immediateData = "?";
 
             try
             {
@@ -210,15 +210,15 @@ namespace CAControlProcesses
                 }
                 else
                 {
-                    tempS = session["CA_IMMEDIATEDATA"];
-                    sb.AppendLine("IMMEDIATE Passed Data: " + tempS);
+                    immediateData = session["CA_IMMEDIATEDATA"];
+                    sb.AppendLine("IMMEDIATE Passed Data: " + immediateData);
 
-                    if (tempS.Contains("COMMAND="))
+                    if (immediateData.Contains("COMMAND="))
                     {
                         // For commands, the text after the first '=' is passed on unchanged,
                         // including any later '=' characters: "COMMAND=config x start= auto" gives
                         // "config x start= auto".
-                        cmdParams = tempS.Substring(tempS.IndexOf("=") + 1);
+                        cmdParams = immediateData.Substring(immediateData.IndexOf("=") + 1);
                     }
                 }
 
@@ -266,7 +266,7 @@ namespace CAControlProcesses
         {
             StringBuilder sb = new StringBuilder();
             string cmdParams = "?";
-            string tempS = "?";
+            string immediateData = "?";
 
             try
             {
@@ -280,31 +280,31 @@ namespace CAControlProcesses
                 }
                 else
                 {
-                    tempS = session["CA_IMMEDIATEDATA"];
-                    sb.AppendLine("IMMEDIATE Passed Data: " + tempS);
+                    immediateData = session["CA_IMMEDIATEDATA"];
+                    sb.AppendLine("IMMEDIATE Passed Data: " + immediateData);
 
-                    if (tempS.Contains("COMMAND="))
+                    if (immediateData.Contains("COMMAND="))
                     {
-                        cmdParams = tempS.Substring(tempS.IndexOf("=") + 1);
+                        cmdParams = immediateData.Substring(immediateData.IndexOf("=") + 1);
                     }
                 }
 
                 if (cmdParams.Length > 0)
                 {
-                    Process scProcess = new Process();
+                    Process cmdProcess = new Process();
 
-                    ProcessStartInfo scInfo = new ProcessStartInfo();
-                    scInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                    scInfo.FileName = "cmd.exe";
+                    ProcessStartInfo cmdInfo = new ProcessStartInfo();
+                    cmdInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                    cmdInfo.FileName = "cmd.exe";
                     // "/C" makes cmd.exe close when the command ends, so the hidden window does
                     // not stay behind.
-                    scInfo.Arguments = "/C " + cmdParams;
-                    scProcess.StartInfo = scInfo;
+                    cmdInfo.Arguments = "/C " + cmdParams;
+                    cmdProcess.StartInfo = cmdInfo;
                     sb.Append("Executing Command....");
-                    scProcess.Start();
+                    cmdProcess.Start();
                     sb.Append("Done");
                     // Releases the handle only; the command goes on running.
-                    scProcess.Dispose();
+                    cmdProcess.Dispose();
                 }
                 else
                 {
@@ -330,7 +330,7 @@ namespace CAControlProcesses
         {
             StringBuilder sb = new StringBuilder();
             string cmdParams = "?";
-            string tempS = "?";
+            string immediateData = "?";
 
             try
             {
@@ -343,30 +343,30 @@ namespace CAControlProcesses
                 }
                 else
                 {
-                    tempS = session["CA_IMMEDIATEDATA"];
-                    sb.AppendLine("IMMEDIATE Passed Data: " + tempS);
+                    immediateData = session["CA_IMMEDIATEDATA"];
+                    sb.AppendLine("IMMEDIATE Passed Data: " + immediateData);
 
-                    if (tempS.Contains("COMMAND="))
+                    if (immediateData.Contains("COMMAND="))
                     {
-                        cmdParams = tempS.Substring(tempS.IndexOf("=") + 1);
+                        cmdParams = immediateData.Substring(immediateData.IndexOf("=") + 1);
                     }
                 }
 
                 if (cmdParams.Length > 0)
                 {
-                    Process scProcess = new Process();
+                    Process cmdProcess = new Process();
 
-                    ProcessStartInfo scInfo = new ProcessStartInfo();
+                    ProcessStartInfo cmdInfo = new ProcessStartInfo();
                     // No window style is set, so the console is visible. With "/K" it stays open
                     // after the command so its output can be inspected.
-                    scInfo.FileName = "cmd.exe";
-                    scInfo.Arguments = "/K " + cmdParams;
-                    scProcess.StartInfo = scInfo;
+                    cmdInfo.FileName = "cmd.exe";
+                    cmdInfo.Arguments = "/K " + cmdParams;
+                    cmdProcess.StartInfo = cmdInfo;
                     sb.Append("Executing Command.... ");
-                    scProcess.Start();
+                    cmdProcess.Start();
                     sb.Append("Done");
                     // Releases the handle only; the command goes on running.
-                    scProcess.Dispose();
+                    cmdProcess.Dispose();
                 }
                 else
                 {

@@ -28,7 +28,7 @@ namespace JaldeMex.GatewayService
 
 		#region Service Monitoring
 
-		private void IsGatewaySwitched()
+		private void RestoreLastActiveGateway()
 		{
 			var lastGatewayPath = ServiceSettings.LastActiveGateway;
 			var gatewayPath = ServiceMonitor.QueryServiceConfig(ServiceSettings.GatewayServiceName);
@@ -152,7 +152,7 @@ namespace JaldeMex.GatewayService
 
         public void timer_Elapsed(object sender, ElapsedEventArgs e)
          {
-             IsGatewaySwitched();
+             RestoreLastActiveGateway();
          }
 
          /// <summary>

@@ -220,15 +220,15 @@ namespace JaldeMex.GatewayServiceTrayApplication
             // At most three attempts, with a 500 ms sleep after each failure, including the last.
             // The calling thread can block about 1.5 s, and a final failure is dropped silently. A
             // null channel fails the same way and is retried.
-            bool resud = false;
+            bool succeeded = false;
             Int32 counter = 3;
-            while ((resud == false) && (counter > 0))
+            while (!succeeded && (counter > 0))
             {
                 counter--;
                 try
                 {
                     channel.StartGateway();
-                    resud = true;
+                    succeeded = true;
                 }
                 catch (Exception)
                 {
@@ -243,15 +243,15 @@ namespace JaldeMex.GatewayServiceTrayApplication
         public static void StopGateway()
         {
             // Same three-attempt retry as StartGateway.
-            bool resud = false;
+            bool succeeded = false;
             Int32 counter = 3;
-            while ((resud == false) && (counter > 0))
+            while (!succeeded && (counter > 0))
             {
                 counter--;
                 try
                 {
                     channel.StopGateway();
-                    resud = true;
+                    succeeded = true;
                 }
                 catch (Exception)
                 {
@@ -266,15 +266,15 @@ namespace JaldeMex.GatewayServiceTrayApplication
         public static void RestartGateway()
         {
             // Same three-attempt retry as StartGateway.
-            bool resud = false;
+            bool succeeded = false;
             Int32 counter = 3;
-            while ((resud == false) && (counter > 0))
+            while (!succeeded && (counter > 0))
             {
                 counter--;
                 try
                 {
                     channel.RestartGateway();
-                    resud = true;
+                    succeeded = true;
                 }
                 catch (Exception)
                 {
@@ -289,15 +289,15 @@ namespace JaldeMex.GatewayServiceTrayApplication
         public static void SwitchGateway(string fullGatewayPath)
         {
             // Same three-attempt retry as StartGateway; the path is forwarded unchecked.
-            bool resud = false;
+            bool succeeded = false;
             Int32 counter = 3;
-            while ((resud == false) && (counter > 0))
+            while (!succeeded && (counter > 0))
             {
                 counter--;
                 try
                 {
                     channel.SwitchGateway(fullGatewayPath);
-                    resud = true;
+                    succeeded = true;
                 }
                 catch (Exception)
                 {

@@ -68,22 +68,22 @@ namespace JaldeMex.GatewayServiceConsole.GUI
             this.RefreshIpAddressControls(gatewayConfiguration.EthernetInterfaces, chkIpAddress3, cmbIpAddress3, 2);
 
             // Set the scan all checkbox.
-            bool isScanAllSeleced = true;
+            bool isScanAllSelected = true;
             // Scan-all is checked only when no interface is enabled; an empty list therefore also
             // means scan-all.
             foreach (EthernetInterface ethernetInterface in gatewayConfiguration.EthernetInterfaces)
             {
                 if (ethernetInterface.Enabled)
                 {
-                    isScanAllSeleced = false;
+                    isScanAllSelected = false;
                     break;
                 }
             }
 
-            chkScanAllIpAddresses.Checked = isScanAllSeleced;
+            chkScanAllIpAddresses.Checked = isScanAllSelected;
             // While scan-all is checked it stays disabled; it is enabled again only when an
             // address box gets checked.
-            chkScanAllIpAddresses.Enabled = !isScanAllSeleced;
+            chkScanAllIpAddresses.Enabled = !isScanAllSelected;
 
             // Reset after all programmatic changes, since the Checked assignments above already
             // set IsModified.

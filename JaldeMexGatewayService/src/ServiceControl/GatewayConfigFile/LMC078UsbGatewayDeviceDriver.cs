@@ -72,8 +72,8 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
             string sysComEntries = this.gatewayConfigFile.ReadSection("SysCom");
             if (sysComEntries != null)
             {
-                SysComEntries APortSysCom = new SysComEntries(sysComEntries);
-                foreach (IEntry sysComEntry in APortSysCom.SectionEntries)
+                SysComEntries sysComSection = new SysComEntries(sysComEntries);
+                foreach (IEntry sysComEntry in sysComSection.SectionEntries)
                 {
                     if (sysComEntry.IsValid && sysComEntry.Key.Equals("CheckWithPortName", StringComparison.OrdinalIgnoreCase))
                     {

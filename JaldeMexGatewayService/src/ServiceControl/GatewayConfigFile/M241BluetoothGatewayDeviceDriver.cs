@@ -181,10 +181,10 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
 
                 this.gatewayConfigFile.WriteSection("CmpBlkDrvCom", cmpBlkDrvComSection.ToString());
 
-                string section2 = this.gatewayConfigFile.ReadSection("CmpRouter");
-                if (section2 != null)
+                string cmpRouterSectionContents = this.gatewayConfigFile.ReadSection("CmpRouter");
+                if (cmpRouterSectionContents != null)
                 {
-                    CmpRouterSectionEntries cmpRouterSection = new CmpRouterSectionEntries(section2);
+                    CmpRouterSectionEntries cmpRouterSection = new CmpRouterSectionEntries(cmpRouterSectionContents);
                     if (value)
                     {
                         // The router interface is a single entry, not a sub-section.

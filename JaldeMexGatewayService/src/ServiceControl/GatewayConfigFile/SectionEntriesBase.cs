@@ -135,7 +135,7 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
 
         private SubSectionInfo CreateSubSectionFromCurrentSectionEntryIndex(int sectionEntryIndex)
         {
-            SubSectionInfo dmsSubSectionInfo = new SubSectionInfo();
+            SubSectionInfo subSectionInfo = new SubSectionInfo();
 
             int startIndex = sectionEntryIndex;
 
@@ -154,7 +154,7 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
                 startIndex = 0;
             }
 
-            dmsSubSectionInfo.StartIndex = startIndex;
+            subSectionInfo.StartIndex = startIndex;
 
             //----------------------------------------------
 
@@ -169,9 +169,9 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
 
             // Runs up to, but not including, the next marker: a marker at 4, a match at 6 and the
             // next marker at 9 give Start 4, Length 5.
-            dmsSubSectionInfo.Length = endIndex - startIndex;
+            subSectionInfo.Length = endIndex - startIndex;
 
-            return dmsSubSectionInfo;
+            return subSectionInfo;
         }
 
         public override string ToString()

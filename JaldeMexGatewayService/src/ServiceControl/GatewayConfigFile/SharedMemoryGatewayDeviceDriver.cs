@@ -100,10 +100,10 @@ namespace JaldeMex.GatewayService.ServiceControl.GatewayConfigFile
                 }
 
                 // Modify the section of the "CmpRouter" driver in the Gateway.ini file
-                string section2 = this.gatewayConfigFile.ReadSection("CmpRouter");
-                if (section2 != null)
+                string cmpRouterSectionContents = this.gatewayConfigFile.ReadSection("CmpRouter");
+                if (cmpRouterSectionContents != null)
                 {
-                    CmpRouterSectionEntries cmpRouterSection = new CmpRouterSectionEntries(section2);
+                    CmpRouterSectionEntries cmpRouterSection = new CmpRouterSectionEntries(cmpRouterSectionContents);
                     if (value)
                     {
                         cmpRouterSection.Uncomment("Interface", KeyName, false);

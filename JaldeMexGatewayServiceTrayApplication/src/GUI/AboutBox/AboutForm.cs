@@ -116,7 +116,7 @@ namespace JaldeMex.GatewayServiceTrayApplication.GUI.AboutBox
 			// Runs on every Shown event. Adding the same keys to the dictionaries a second time
 			// would throw, so the form is meant to be shown only once.
 			this.InitializeLicenseAgreementTab();
-			this.InitalizeTechnicalTab(assemblies);
+			this.InitializeTechnicalTab(assemblies);
 		}
 
 		/// <summary>
@@ -155,7 +155,7 @@ namespace JaldeMex.GatewayServiceTrayApplication.GUI.AboutBox
 		/// An assembly whose details cannot be read is skipped so that the rest of the list still
 		/// fills.
 		/// </summary>
-		private void InitalizeTechnicalTab(Assembly[] assemblies)
+		private void InitializeTechnicalTab(Assembly[] assemblies)
 		{
 			this.lblToolNameVersion.Text = this.toolName + " " + this.toolVersion;
 			Assembly[] array = assemblies;

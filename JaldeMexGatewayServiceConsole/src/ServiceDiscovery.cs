@@ -202,17 +202,17 @@ namespace JaldeMex.GatewayServiceConsole
         /// </summary>
         public static void ChangeRecheckSettings(bool enabled, decimal interval)
         {
-            bool rescue = false;
-            int rescueTries = 3;
-            while (!rescue && rescueTries > 0)
+            bool succeeded = false;
+            int triesLeft = 3;
+            while (!succeeded && triesLeft > 0)
             {
-                rescueTries--;
+                triesLeft--;
                 try
                 {
                     // Throws NullReferenceException if no channel exists yet, which only uses up a
                     // retry.
                     channel.ChangeRecheckOptions(enabled, interval);
-                    rescue = true;
+                    succeeded = true;
                 }
                 catch(Exception)
                 {
@@ -223,15 +223,15 @@ namespace JaldeMex.GatewayServiceConsole
         
         public static void StartGateway()
         {
-            bool rescue = false;
-            int rescueTries = 3;
-            while (!rescue && rescueTries > 0)
+            bool succeeded = false;
+            int triesLeft = 3;
+            while (!succeeded && triesLeft > 0)
             {
-                rescueTries--;
+                triesLeft--;
                 try
                 {
                     channel.StartGateway();
-                    rescue = true;
+                    succeeded = true;
                 }
                 catch (Exception)
                 {
@@ -242,15 +242,15 @@ namespace JaldeMex.GatewayServiceConsole
         
         public static void StopGateway()
         {
-            bool rescue = false;
-            int rescueTries = 3;
-            while (!rescue && rescueTries > 0)
+            bool succeeded = false;
+            int triesLeft = 3;
+            while (!succeeded && triesLeft > 0)
             {
-                rescueTries--;
+                triesLeft--;
                 try
                 {
                     channel.StopGateway();
-                    rescue = true;
+                    succeeded = true;
                 }
                 catch (Exception)
                 {
@@ -261,15 +261,15 @@ namespace JaldeMex.GatewayServiceConsole
 
         public static void RestartGateway()
         {
-            bool rescue = false;
-            int rescueTries = 3;
-            while (!rescue && rescueTries > 0)
+            bool succeeded = false;
+            int triesLeft = 3;
+            while (!succeeded && triesLeft > 0)
             {
-                rescueTries--;
+                triesLeft--;
                 try
                 {
                     channel.RestartGateway();
-                    rescue = true;
+                    succeeded = true;
                 }
                 catch (Exception)
                 {
@@ -280,15 +280,15 @@ namespace JaldeMex.GatewayServiceConsole
 
         public static void SwitchGateway(string fullGatewayPath)
         {
-            bool rescue = false;
-            int rescueTries = 3;
-            while (!rescue && rescueTries > 0)
+            bool succeeded = false;
+            int triesLeft = 3;
+            while (!succeeded && triesLeft > 0)
             {
-                rescueTries--;
+                triesLeft--;
                 try
                 {
                     channel.SwitchGateway(fullGatewayPath);
-                    rescue = true;
+                    succeeded = true;
                 }
                 catch (Exception)
                 {
