@@ -138,10 +138,8 @@ namespace JaldeMex.GatewayService
                         {
                             Name = gs.Name,
                             Suggested = gs.Suggested,
-                            IsGatewaySwitch = (CurrentGateway != null
-                                               && String.Compare(serviceBinaryPath, CurrentGateway.Path, true) == 0)
-                                                  ? false
-                                                  : true,
+                            IsGatewaySwitch = !(CurrentGateway != null
+                                               && String.Compare(serviceBinaryPath, CurrentGateway.Path, true) == 0),
                             Path = gs.Path,
                             Installed = gs.Installed,
                             Status = ServiceMonitor.QueryServiceStatus(Configuration.ServiceSettings.GatewayServiceName).ToString(),
@@ -191,9 +189,8 @@ namespace JaldeMex.GatewayService
             // Written before the Add below, so the file holds only the FileSystem entry.
             Configuration.WriteConfiguration();
 
-            // CurrentGateway derives from GatewaySource, so the cast never yields null; the list
-            // gets the current gateway as a second entry.
-            GatewayCollection.Gateways.Add(CurrentGateway as GatewaySource);
+            // The list gets the current gateway as a second entry.
+            GatewayCollection.Gateways.Add(CurrentGateway);
         }
 
        
@@ -375,7 +372,7 @@ namespace JaldeMex.GatewayService
 
                 // Installed reflects only that the resolved file exists, not that the service is
                 // registered or running.
-                Gateways[i].Installed = (!String.IsNullOrEmpty(Gateways[i].Path) && File.Exists(Gateways[i].Path) ? true : false);
+                Gateways[i].Installed = (!String.IsNullOrEmpty(Gateways[i].Path) && File.Exists(Gateways[i].Path));
             }
 
         }

@@ -22,7 +22,7 @@ namespace JaldeMex.GatewayServiceHosting
                WriteLine(ex.Message);
                WriteLine(ex.StackTrace.ToString());
  
-               if(writeInnerExceptions == false)
+               if(!writeInnerExceptions)
                    break;
                else
                    ex =ex.InnerException;

@@ -32,7 +32,7 @@ namespace JaldeMex.GatewayServiceTrayApplication
                 // disposes it only after Run returns.
                 using (SingleInstanceMutex singleInstanceMutex = new SingleInstanceMutex())
                 {
-                    if (singleInstanceMutex.IsOtherInstanceRunning == true)
+                    if (singleInstanceMutex.IsOtherInstanceRunning)
                     {
                         // another instance of myself found!
                         System.Windows.Forms.MessageBox.Show(Resource.WarningAnotherInstanceIsNotAllowed);

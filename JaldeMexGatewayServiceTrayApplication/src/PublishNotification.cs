@@ -137,14 +137,12 @@ namespace JaldeMex.GatewayServiceTrayApplication
                 }
             };
 
-            System.Threading.WaitCallback waitCallback = method;
-
             foreach (Delegate singleNotification in notifications)
             {
                 // Each subscriber is queued separately, so they run on pool threads in no fixed
                 // order. One slow subscriber does not hold up the others, and this method returns
                 // before any of them has run.
-                ThreadPool.QueueUserWorkItem(waitCallback, singleNotification);
+                ThreadPool.QueueUserWorkItem(method, singleNotification);
             }
 
         }

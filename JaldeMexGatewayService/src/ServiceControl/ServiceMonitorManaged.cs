@@ -60,8 +60,7 @@ namespace JaldeMex.GatewayService.ServiceControl
                 // finished would try to restart a dead thread and throw.
                 if (monitorThread == null)
                 {
-                    ThreadStart monitorThreadStart = new ThreadStart(MonitorThread);
-                    monitorThread = new Thread(monitorThreadStart);
+                    monitorThread = new Thread(MonitorThread);
                     // Background thread so a blocked WaitForStatus never keeps the process alive
                     // on exit.
                     monitorThread.IsBackground = true;

@@ -753,7 +753,7 @@ namespace JaldeMex.GatewayServiceConsole.GUI
             {
                 // retrieve data
                 this.RecheckSettings.RecheckEnabled = e.IsRecheckEnabled();
-                this.RecheckSettings.RecheckRange = (decimal)e.RecheckInterval();
+                this.RecheckSettings.RecheckRange = e.RecheckInterval();
                 // This goes through Program.GatewayManagementConsole and not through this
                 // instance, so it updates whichever console the program holds.
                 Program.GatewayManagementConsole.RecheckSettingsRetrieved();

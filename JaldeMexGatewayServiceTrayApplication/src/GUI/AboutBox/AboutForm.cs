@@ -125,16 +125,16 @@ namespace JaldeMex.GatewayServiceTrayApplication.GUI.AboutBox
 		/// </summary>
 		private void InitializeLicenseAgreementTab()
 		{
-			this.countrySpecificTerms.Add(AboutFormResource.CountrySpecificTermsAustralia, "JaldeMex.GatewayServiceTrayApplication.Resources.australia.rtf");
-			this.countrySpecificTerms.Add(AboutFormResource.CountrySpecificTermsChina, "JaldeMex.GatewayServiceTrayApplication.Resources.china.rtf");
-			this.countrySpecificTerms.Add(AboutFormResource.CountrySpecificTermsGermany, "JaldeMex.GatewayServiceTrayApplication.Resources.germany.rtf");
-			this.generalTerms.Add(AboutFormResource.GeneralTermsEnglish, "JaldeMex.GatewayServiceTrayApplication.Resources.EULA_en.rtf");
-			this.generalTerms.Add(AboutFormResource.GeneralTermsFrench, "JaldeMex.GatewayServiceTrayApplication.Resources.EULA_fr.rtf");
-			this.generalTerms.Add(AboutFormResource.GeneralTermsGerman, "JaldeMex.GatewayServiceTrayApplication.Resources.EULA_de.rtf");
-			this.generalTerms.Add(AboutFormResource.GeneralTermsItalian, "JaldeMex.GatewayServiceTrayApplication.Resources.EULA_it.rtf");
-			this.generalTerms.Add(AboutFormResource.GeneralTermsSpanish, "JaldeMex.GatewayServiceTrayApplication.Resources.EULA_es.rtf");
-			this.generalTerms.Add(AboutFormResource.GeneralTermsPortuguese, "JaldeMex.GatewayServiceTrayApplication.Resources.EULA_pt.rtf");
-			this.generalTerms.Add(AboutFormResource.GeneralTermsChinese, "JaldeMex.GatewayServiceTrayApplication.Resources.EULA_chi.rtf");
+			this.countrySpecificTerms.Add(AboutFormResource.CountrySpecificTermsAustralia, RESOURCES_BASE_URL + "australia.rtf");
+			this.countrySpecificTerms.Add(AboutFormResource.CountrySpecificTermsChina, RESOURCES_BASE_URL + "china.rtf");
+			this.countrySpecificTerms.Add(AboutFormResource.CountrySpecificTermsGermany, RESOURCES_BASE_URL + "germany.rtf");
+			this.generalTerms.Add(AboutFormResource.GeneralTermsEnglish, RESOURCES_BASE_URL + "EULA_en.rtf");
+			this.generalTerms.Add(AboutFormResource.GeneralTermsFrench, RESOURCES_BASE_URL + "EULA_fr.rtf");
+			this.generalTerms.Add(AboutFormResource.GeneralTermsGerman, RESOURCES_BASE_URL + "EULA_de.rtf");
+			this.generalTerms.Add(AboutFormResource.GeneralTermsItalian, RESOURCES_BASE_URL + "EULA_it.rtf");
+			this.generalTerms.Add(AboutFormResource.GeneralTermsSpanish, RESOURCES_BASE_URL + "EULA_es.rtf");
+			this.generalTerms.Add(AboutFormResource.GeneralTermsPortuguese, RESOURCES_BASE_URL + "EULA_pt.rtf");
+			this.generalTerms.Add(AboutFormResource.GeneralTermsChinese, RESOURCES_BASE_URL + "EULA_chi.rtf");
 			this.cbCountrySpecificTerms.Items.Add(AboutFormResource.CountrySpecificTermsAustralia);
 			this.cbCountrySpecificTerms.Items.Add(AboutFormResource.CountrySpecificTermsChina);
 			this.cbCountrySpecificTerms.Items.Add(AboutFormResource.CountrySpecificTermsGermany);
@@ -158,10 +158,8 @@ namespace JaldeMex.GatewayServiceTrayApplication.GUI.AboutBox
 		private void InitializeTechnicalTab(Assembly[] assemblies)
 		{
 			this.lblToolNameVersion.Text = this.toolName + " " + this.toolVersion;
-			Assembly[] array = assemblies;
-			for (int i = 0; i < array.Length; i++)
+			foreach (Assembly assembly in assemblies)
 			{
-				Assembly assembly = array[i];
 				try
 				{
 					AssemblyInfos assemblyInfos = new AssemblyInfos(assembly);
@@ -198,7 +196,7 @@ namespace JaldeMex.GatewayServiceTrayApplication.GUI.AboutBox
 			{
 				// A missing resource yields a null stream, and LoadFile then throws. The catch
 				// leaves the box empty in that case.
-				using (Stream manifestResourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("JaldeMex.GatewayServiceTrayApplication.Resources.copyright.rtf"))
+				using (Stream manifestResourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(RESOURCES_BASE_URL + "copyright.rtf"))
 				{
 					this.rtbGeneralCopyright.LoadFile(manifestResourceStream, RichTextBoxStreamType.RichText);
 				}
