@@ -129,10 +129,6 @@ namespace JaldeMex.GatewayService.ServiceControl
                             Changed(this, args);
                         }
 
-                        // kick out when the thread signals us to...
-                        if (monitorThread != Thread.CurrentThread)
-                            break;
-
                     }
                     catch (System.Exception)
                     {
@@ -151,10 +147,11 @@ namespace JaldeMex.GatewayService.ServiceControl
 
                         // wait before iterating again, so that we don't spin!
                         Thread.Sleep(2000);
-
-                        if (monitorThread != Thread.CurrentThread)
-                            break;
                     }
+
+                    // kick out when the thread signals us to, after a transition or a failed poll
+                    if (monitorThread != Thread.CurrentThread)
+                        break;
                 }
             }
             catch (Exception) { }
