@@ -133,8 +133,7 @@ namespace JaldeMex.GatewayServiceConsole
             {
                 if(channel != null)
                 {
-                    ((IClientChannel)channel).Faulted -= new EventHandler(ChannelFaulted);
-                    ((IClientChannel)channel).Closed -= new EventHandler(ChannelClosed);
+                    DetachChannelHandlers();
                     ((IClientChannel)channel).Abort();
                     channel = null;
                 }
@@ -151,6 +150,19 @@ namespace JaldeMex.GatewayServiceConsole
             }
             catch (Exception)
             {
+            }
+        }
+
+        /// <summary>
+        /// Removes the reconnect handlers from the current channel, so that aborting it starts no
+        /// other rebuild.
+        /// </summary>
+        static void DetachChannelHandlers()
+        {
+            if (channel != null)
+            {
+                ((IClientChannel)channel).Faulted -= new EventHandler(ChannelFaulted);
+                ((IClientChannel)channel).Closed -= new EventHandler(ChannelClosed);
             }
         }
 
@@ -327,11 +339,7 @@ namespace JaldeMex.GatewayServiceConsole
                     if (duplexFactory != null)
                     {
                         duplexFactory.Opened -= new EventHandler(DuplexFactory_Opened);
-                        if (channel != null)
-                        {
-                            ((IClientChannel)channel).Faulted -= new EventHandler(ChannelFaulted);
-                            ((IClientChannel)channel).Closed -= new EventHandler(ChannelClosed);
-                        }
+                        DetachChannelHandlers();
                         duplexFactory.Abort();
                         duplexFactory = null;
                     }

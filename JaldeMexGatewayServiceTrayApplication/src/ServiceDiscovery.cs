@@ -100,8 +100,7 @@ namespace JaldeMex.GatewayServiceTrayApplication
                 // re-enter the reconnect path.
                 if (channel != null)
                 {
-                    ((IClientChannel)channel).Faulted -= ChannelFaulted;
-                    ((IClientChannel)channel).Closed -= ChannelClosed;
+                    DetachChannelHandlers();
                     ((IClientChannel)channel).Abort();
                     channel = null;
                 }
@@ -124,6 +123,19 @@ namespace JaldeMex.GatewayServiceTrayApplication
         }
 
         private static NetNamedPipeBinding binding = null;
+
+        /// <summary>
+        /// Removes the reconnect handlers from the current channel, so that aborting it starts no
+        /// other rebuild.
+        /// </summary>
+        private static void DetachChannelHandlers()
+        {
+            if (channel != null)
+            {
+                ((IClientChannel)channel).Faulted -= ChannelFaulted;
+                ((IClientChannel)channel).Closed -= ChannelClosed;
+            }
+        }
 
         /// <summary>
         /// Executed when the duplex connection have failed
@@ -174,11 +186,7 @@ namespace JaldeMex.GatewayServiceTrayApplication
                         // first, so neither the aborted factory nor its aborted channel can
                         // rebuild the connection.
                         DuplexFactory.Opened -= DuplexFactory_Opened;
-                        if (channel != null)
-                        {
-                            ((IClientChannel)channel).Faulted -= ChannelFaulted;
-                            ((IClientChannel)channel).Closed -= ChannelClosed;
-                        }
+                        DetachChannelHandlers();
                         DuplexFactory.Abort();
                         DuplexFactory = null;
                     }
