@@ -126,10 +126,15 @@ namespace GatewaySuite.Tests
             Assert.Equal(afterStop, polls);
         }
 
+        private static System.Timers.Timer TimerOf(GatewayService gatewayService)
+        {
+            return (System.Timers.Timer)typeof(GatewayService).GetField("timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gatewayService);
+        }
+
         [Fact]
         public void ChangeRecheckOptions_SavesAndRearmsTheTimer()
         {
-            var timer = (System.Timers.Timer)typeof(GatewayService).GetField("timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
+            var timer = TimerOf(service);
             try
             {
                 service.ChangeRecheckOptions(true, 3);
@@ -146,7 +151,7 @@ namespace GatewaySuite.Tests
                 // a stored span of 0 minutes at start leaves the timer off
                 Configuration.ServiceSettings.RecheckTimeSpan = 0;
                 var started = new GatewayService();
-                Assert.False(((System.Timers.Timer)typeof(GatewayService).GetField("timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(started)).Enabled);
+                Assert.False(TimerOf(started).Enabled);
             }
             finally
             {
